@@ -221,7 +221,7 @@ public class SkillManager : MonoBehaviour
 					if( uiIndex > -1 )
 					{
 						panel.m_obSkill[uiIndex].initialize( 0f, m_timer_cool[index], false );
-						GameRuns.Instance.m_panelMain.m_obSkill[uiIndex].ChangeButtonEnable( index, GPlayer.Instance.currentState );
+						GameRuns.Instance.m_panelMain.m_obSkill[uiIndex].ChangeButtonEnable( uiIndex, GPlayer.Instance.currentState );
 					}
 				}
 			}
@@ -422,8 +422,9 @@ public class SkillManager : MonoBehaviour
 			if( skill.CoolTime > 0 )
 				m_timer_cool[slotIndex] = panel.m_obSkill[index].GetCoolTimeMax();
 
-			CreateSkillObject( GameRuns.Instance.GetColleague[index] );
-			GameRuns.Instance.GetColleague[index].RunSkill();
+			GColleague army = GameRuns.Instance.GetColleague.Find( c => c.Idnr == slotIndex );
+			CreateSkillObject( army );
+			army.RunSkill();
 		}
 		else
 		{

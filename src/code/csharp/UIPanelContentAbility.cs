@@ -163,7 +163,7 @@ public class UIPanelContentAbility : MonoBehaviour {
 
     void onClickPromotion(GameObject go)
     {
-        if (GPlayer.Instance.currentState > GPlayer.ePlayerState.Dead) return;
+        if (GPlayer.Instance.currentState > GPlayer.ePleyType.Died) return;
 
         if (UIPanelForeground.Instance.isFadeRunning())
             return;

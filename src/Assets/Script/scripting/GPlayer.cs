@@ -797,14 +797,6 @@ public class GPlayer : GClient
             }
         }
 
-        if (GameRuns.Instance.GetColleague.Count > 0)
-        {
-            foreach (GColleague gcoll in GameRuns.Instance.GetColleague)
-            {
-                okvalue += gcoll.GetBuffPoint(GameDefine.eBuffType.Avoid_Percent);
-            }
-        }
-
         okvalue += AccessoryManager.Instance.GetItemBuffPoint(GameDefine.Define._pendant.Int, GameDefine.eBuffType.Avoid_Percent);
         okvalue += AccessoryManager.Instance.GetItemBuffPoint(GameDefine.Define._ring.Int, GameDefine.eBuffType.Avoid_Percent);
 

@@ -29,8 +29,8 @@ public class UIPanelInvenAddAsk : UIPanelBasic
     {
         GameRuns.Instance.play_wave("draw",false);
 
-        GameDefine.Define._invenCount.Int += 5;
         GameDefine.Define._stoneCount.Int -= AccessoryManager.Instance.GetBagExtendCost();
+        GameDefine.Define._invenCount.Int += 5;
 
         for(int i = 0; i < 5; ++i)
         {

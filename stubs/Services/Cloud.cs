@@ -1,0 +1,128 @@
+// Stands in for CloudOnce 1.x (Trollpants.CloudOnce: Cloud.Provider and its providers): a local player, always signed in;
+// achievements and leaderboards kept in memory; cloud variables saved to and loaded from a local file.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text.Json;
+using UnityEngine;
+
+namespace Trollpants.CloudOnce
+{
+	public static class Cloud
+	{
+		public static CloudProvider Provider { get; } = new CloudProvider();
+		public static readonly List<string> Requests = new List<string>();
+
+		// The cloud save file; by default next to the PlayerPrefs file.
+		static string _storagePath;
+		public static string StoragePath
+		{
+			get
+			{
+				if (_storagePath != null)
+					return _storagePath;
+				string dir = string.IsNullOrEmpty(Host.PlayerPrefsPath) ? AppContext.BaseDirectory : Path.GetDirectoryName(Path.GetFullPath(Host.PlayerPrefsPath));
+				return Path.Combine(dir, "cloud.json");
+			}
+			set { _storagePath = value; }
+		}
+	}
+
+	public class CloudProvider
+	{
+		public event Action OnInitializeComplete;
+		public event Action<bool> OnCloudLoadComplete;
+		public event Action OnSignedIn;
+		public event Action OnSignInFailed;
+
+		public bool IsSignedIn { get { return true; } }
+		public AchievementsProvider Achievements { get; } = new AchievementsProvider();
+		public LeaderboardsProvider Leaderboards { get; } = new LeaderboardsProvider();
+		public StorageProvider Storage { get; } = new StorageProvider();
+
+		public void Initialize(bool activateCloudSave)
+		{
+			Cloud.Requests.Add("Initialize");
+			if (OnInitializeComplete != null)
+				OnInitializeComplete();
+			if (OnSignedIn != null)
+				OnSignedIn();
+		}
+
+		internal void CloudLoadComplete(bool success)
+		{
+			if (OnCloudLoadComplete != null)
+				OnCloudLoadComplete(success);
+		}
+	}
+
+	public class AchievementsProvider
+	{
+		// achievement id -> progress in percent (the best reported)
+		public readonly Dictionary<string, double> Progress = new Dictionary<string, double>();
+
+		public void IncrementAchievement(string id, double progress)
+		{
+			double old;
+			if (!Progress.TryGetValue(id, out old) || progress > old)
+				Progress[id] = progress;
+		}
+
+		public void ShowOverlay()
+		{
+			Cloud.Requests.Add("Achievements.ShowOverlay");
+		}
+	}
+
+	public class LeaderboardsProvider
+	{
+		public void ShowOverlay(string id)
+		{
+			Cloud.Requests.Add("Leaderboards.ShowOverlay:" + id);
+		}
+	}
+
+	public class StorageProvider
+	{
+		static PropertyInfo[] Variables
+		{
+			get { return typeof(CloudVariables).GetProperties(BindingFlags.Public | BindingFlags.Static); }
+		}
+
+		public void Save()
+		{
+			Cloud.Requests.Add("Storage.Save");
+			Dictionary<string, string> data = new Dictionary<string, string>();
+			foreach (PropertyInfo p in Variables)
+				data[p.Name] = Convert.ToString(p.GetValue(null), CultureInfo.InvariantCulture);
+			File.WriteAllText(Cloud.StoragePath, JsonSerializer.Serialize(data));
+		}
+
+		// Completes at once: the variables hold the saved values when Load returns.
+		public void Load()
+		{
+			Cloud.Requests.Add("Storage.Load");
+			if (File.Exists(Cloud.StoragePath))
+			{
+				Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Cloud.StoragePath));
+				foreach (PropertyInfo p in Variables)
+				{
+					string value;
+					if (data.TryGetValue(p.Name, out value) && value != null)
+						p.SetValue(null, Convert.ChangeType(value, p.PropertyType, CultureInfo.InvariantCulture));
+				}
+			}
+			Cloud.Provider.CloudLoadComplete(true);
+		}
+	}
+}
+
+namespace Trollpants.CloudOnce.Internal.Providers
+{
+	public class GooglePlayGamesCloudProvider
+	{
+		public static bool IsGuestUserDefault { get; set; }
+	}
+}
