@@ -1,6 +1,5 @@
 // The four scenes the code loads (GameLogo, GamePrologue, GameRuns, GameEnding): objects, scripts, arrays, tags and values
 // that the scripts read. Serialized references left null here get placeholders (a child named after the field).
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -91,14 +90,14 @@ public static partial class AssetTable
 			UIPanelMainList ml = Add<UIPanelMainList>(lo);
 			Set(ml, "m_type", (UIPanelMain.eContentsType)i);
 			Set(ml, "m_grid", Add<UIGrid>(Obj("Grid", lo)));
-			if (i != 3) Host.KeepNull(ml, "m_teamEditor");
-			if (i == 1) { Host.KeepNull(ml, "m_obListChild"); EvolutionRows(ml); continue; }
+			if (i != 3) Null(ml, "m_teamEditor");
+			if (i == 1) { Null(ml, "m_obListChild"); EvolutionRows(ml); continue; }
 			GameObject row = Hidden(Obj("Row", lo));
 			Set(ml, "m_obListChild", row);
 			if (i == 0) QuestRow(row);
 			else if (i == 2) Add<UIPanelContentAbility>(row);
 			else if (i == 3) { ColleagueRow(row); Set(ml, "m_teamEditor", TeamEditor(lo)); }
-			else Add<UIPanelContentShop>(row);
+			else ShopRow(row);
 		}
 		Set(main, "m_btnTab", tab);
 		Set(main, "m_panelList", list);
@@ -135,8 +134,11 @@ public static partial class AssetTable
 		main.m_obSkill = new UISkillButton[5];
 		for (int i = 0; i < 5; i++)
 		{
-			main.m_obSkill[i] = Add<UISkillButton>(Obj("Skill" + i, go));
-			Set(main.m_obSkill[i], "m_skillIndex", i);
+			UISkillButton sk = main.m_obSkill[i] = Add<UISkillButton>(Obj("Skill" + i, go));
+			UIProgressBar bar = Add<UIProgressBar>(Obj("m_progressBar", sk.gameObject));
+			Set(sk, "m_skillIndex", i);
+			Set(sk, "m_progressBar", bar);
+			Set(sk, "m_strRemainTime", Label("m_strRemainTime", bar.gameObject));
 		}
 
 		// soul gauges for 1, 2 or 3 soul kinds; slot j of the gauge for k kinds is tagged SoulPosition{k}_{j}
@@ -169,6 +171,17 @@ public static partial class AssetTable
 		GameObject done = Obj("m_btnComplete", row);
 		Set(q, "m_btnComplete", done);
 		Set(q, "m_strCompletePrize", Label("m_strCompletePrize", done));
+	}
+
+	// cost labels on their buttons; the remaining-time labels shown by the script
+	static void ShopRow(GameObject row)
+	{
+		UIPanelContentShop s = Add<UIPanelContentShop>(row);
+		GameObject dollar = Obj("m_btnDollar", row);
+		Set(s, "m_btnDollar", dollar);
+		Set(s, "m_strDollarCost", Label("m_strDollarCost", dollar));
+		Set(s, "m_strRemainVideoTime", Add<UILabel>(Hidden(Obj("m_strRemainVideoTime", row))));
+		Set(s, "m_strRemainBuffTime", Add<UILabel>(Hidden(Obj("m_strRemainBuffTime", row))));
 	}
 
 	// the Evolution tab: four rows in the scene (attack, HP, action skill: upgrade buttons; evolution: promotion button)

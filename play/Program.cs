@@ -49,12 +49,16 @@ public static class Program
 		switch (w[0])
 		{
 			case "": break;
-			case "wait": Host.Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+			case "wait":
+				float s;
+				if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Host.Wait(s);
+				else _out("wait " + arg + ": not a number of seconds");
+				break;
 			case "tap": if (!Host.Tap(arg)) _out("tap " + arg + ": not found/disabled"); break;
 			case "touch": Touch(); break;
 			case "pause": Host.Pause(); break;
 			case "resume": Host.Resume(); break;
-			case "screen": foreach (string s in Screen()) _out(s); break;
+			case "screen": foreach (string l in Screen()) _out(l); break;
 			case "quit": return false;
 			default: _out("unknown command: " + line); break;
 		}
@@ -87,9 +91,11 @@ public static class Program
 		Host.Touch(p);
 	}
 
-	/// <summary> Leaves the game as Unity does: OnApplicationQuit to every active script </summary>
+	/// <summary> Leaves the game as Unity does: OnApplicationQuit to every active script, then OnDisable and OnDestroy </summary>
 	public static void Quit()
 	{
 		Application.Quit();
+		foreach (GameObject go in Host.Objects(false))
+			if (go.transform.parent == null) GameObject.DestroyImmediate(go);
 	}
 }

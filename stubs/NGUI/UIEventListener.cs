@@ -11,7 +11,7 @@ public class UIEventListener : MonoBehaviour
 
 	void OnClick()
 	{
-		if (_OnClickEnabledTime > 0f || !enabled)
+		if (_OnClickEnabledTime > 0f)
 			return;
 		if (onClick != null)
 			onClick(gameObject);

@@ -36,6 +36,7 @@ public class UIScrollViewRecycle : MonoBehaviour
 	public void initialize(int count, bool isResetPosition)
 	{
 		RemoveAll(count);
+		m_template.gameObject.SetActive(false);
 
 		for (int i = 0; i < count; i++)
 		{
