@@ -1,0 +1,65 @@
+// Test helpers: start the game as play/ does, each start as a new process would (the statics as at launch),
+// on a PlayerPrefs file of the tests' own, and read what the screen shows.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Game
+{
+	public static readonly List<string> Output = new List<string>();
+	static readonly string Prefs = Path.Combine(Path.GetTempPath(), "homelessdevil-tests.prefs");
+
+	/// <summary> Launches the app: fresh deletes the save first </summary>
+	public static void Start(bool fresh)
+	{
+		foreach (Assembly a in new[] { typeof(Host).Assembly, typeof(GameRuns).Assembly, typeof(Program).Assembly })
+			foreach (Type t in a.GetTypes())
+				if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+		Output.Clear();
+		Program.Start(Prefs, fresh, Output.Add);
+		Host.Seed(1);
+	}
+
+	/// <summary> A new user: the logo, the five prologue steps, then GameRuns until the battle has begun </summary>
+	public static void NewUserInBattle()
+	{
+		Start(true);
+		Host.Wait(4f);
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.True(Host.Tap("m_btnNext"));
+			Host.Wait(2f);
+		}
+		Host.Wait(8f);
+	}
+
+	/// <summary> Quits and launches again on the same save </summary>
+	public static void Restart()
+	{
+		Program.Quit();
+		Start(false);
+		Host.Wait(5f);
+	}
+
+	/// <summary> The text of the first active label whose path ends with the name, or null </summary>
+	public static string Label(string name)
+	{
+		foreach (string line in Program.Screen())
+		{
+			int colon = line.IndexOf(": ");
+			string path = line.Substring(0, colon);
+			if (path == name || path.EndsWith("/" + name)) return line.Substring(colon + 2);
+		}
+		return null;
+	}
+
+	public static void Tap(string name)
+	{
+		Assert.True(Host.Tap(name), "tap " + name);
+	}
+}
