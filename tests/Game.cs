@@ -12,7 +12,7 @@ using Xunit;
 static class Game
 {
 	public static readonly List<string> Output = new List<string>();
-	static readonly string Prefs = Path.Combine(Path.GetTempPath(), "homelessdevil-tests.prefs");
+	static readonly string Prefs = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "homelessdevil-tests-" + Environment.ProcessId)).FullName, "save.prefs");
 
 	/// <summary> Launches the app: fresh deletes the save first </summary>
 	public static void Start(bool fresh)
