@@ -72,7 +72,7 @@ public static partial class AssetTable
 		PanelPrefab<UIPanelAccessoryMixResult>("PanelAccessoryMixResult", null);
 		PanelPrefab<UIPanelAccessoryMix>("PanelAccessoryMix", MixPanel);
 		PanelPrefab<UIPanelInvenAddAsk>("PanelInvenAddAsk", null);
-		PanelPrefab<UIPanelPause>("PanelPause", null);
+		PanelPrefab<UIPanelPause>("PanelPause", PausePanel);
 		PanelPrefab<UIPanelColleagueState>("PanelColleagueState", null);
 		PanelPrefab<UIPanelBasic>("PanelLoading", null);
 		PanelPrefab<UIPanelVideoResult>("PanelVideoResult", null);
@@ -90,7 +90,7 @@ public static partial class AssetTable
 	}
 
 	// Prefabs/PlayerNN: the clips GPlayer plays (GetAnimString): CharNN idle, move, attack00..02, skill00, die.
-	// die holds its last pose (as ClampForever): EndDied once, before the clip ends; GPlayer replays a clip that has ended.
+	// die holds its last pose (ClampForever, so GPlayer does not replay it): EndDied once, at its end.
 	static GameObject PlayerBody(GameObject go, int lv)
 	{
 		string c = "Char" + lv.ToString("D2");
@@ -98,7 +98,7 @@ public static partial class AssetTable
 		for (int i = 0; i < 3; i++)
 			SpriteClip(a, c + "attack" + i.ToString("D2"), 0.8f, false, 0.4f, "StartAttack", 0.8f, "EndAttack");
 		SpriteClip(a, c + "skill00", 1.2f, false, 0.6f, "StartAttack", 1.2f, "EndAttack");
-		SpriteClip(a, c + "die", 10f, false, 1f, "EndDied");
+		SpriteClip(a, c + "die", 1f, false, 1f, "EndDied").wrapMode = WrapMode.ClampForever;
 		return go;
 	}
 
@@ -113,7 +113,7 @@ public static partial class AssetTable
 		float size = 200f + 60f * e.Type;
 		SpriteClip(a, c + "idle", 1f, true).subComponents[1].keyFrames[0].sprite.linkedImageRect = new Rect(0f, 0f, size, size);
 		SpriteClip(a, c + "damage", 0.3f, false);
-		SpriteClip(a, c + "die", 1f, false, 1f, "EndDie");
+		SpriteClip(a, c + "die", 1f, false, 1f, "EndDie").wrapMode = WrapMode.ClampForever;
 		GEnemy g = Add<GEnemy>(go);
 		g.m_anim = a;
 		Set(g, "m_idnr", e.ID);
@@ -189,6 +189,18 @@ public static partial class AssetTable
 				more(p);
 			return go;
 		};
+	}
+
+	// the option marks the panel shows and hides, as words in place of their art
+	static void PausePanel(UIPanelPause p)
+	{
+		string[] marks = { "m_obAlarmOff", "Alarm OFF", "m_obSpeechOff", "Speech OFF", "m_obQualityArrow0", "Quality LOW", "m_obQualityArrow1", "Quality HIGH" };
+		for (int i = 0; i < marks.Length; i += 2)
+		{
+			UILabel l = Label(marks[i], p.gameObject);
+			l.text = marks[i + 1];
+			Set(p, marks[i], l.gameObject);
+		}
 	}
 
 	// the bag: 4 gacha buttons, 6 grade marks and 6 buff lines (grades 1..6), the recycled list of UIPanelAccessoryContent cells

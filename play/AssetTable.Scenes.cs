@@ -177,6 +177,9 @@ public static partial class AssetTable
 	static void ShopRow(GameObject row)
 	{
 		UIPanelContentShop s = Add<UIPanelContentShop>(row);
+		GameObject stone = Obj("m_btnStone", row);
+		Set(s, "m_btnStone", stone);
+		Set(s, "m_strStoneCost", Label("m_strStoneCost", stone));
 		GameObject dollar = Obj("m_btnDollar", row);
 		Set(s, "m_btnDollar", dollar);
 		Set(s, "m_strDollarCost", Label("m_strDollarCost", dollar));

@@ -9,6 +9,8 @@ using UnityEngine;
 public static class Program
 {
 	static Action<string> _out = Console.WriteLine;
+	static int _urls, _requests;
+	static readonly Dictionary<string, double> _progress = new Dictionary<string, double>();
 
 	public static int Main(string[] args)
 	{
@@ -36,6 +38,7 @@ public static class Program
 		Host.SceneLoaded += OnSceneLoaded;
 		AssetTable.Register();
 		Host.Reset();
+		_urls = 0; _requests = Trollpants.CloudOnce.Cloud.Requests.Count; _progress.Clear();
 		Host.LoadScene("GameLogo");
 	}
 
@@ -62,7 +65,22 @@ public static class Program
 			case "quit": return false;
 			default: _out("unknown command: " + line); break;
 		}
+		Recorded();
 		return true;
+	}
+
+	/// <summary> What the stand-ins recorded since the last command: addresses opened, service requests, achievement progress </summary>
+	static void Recorded()
+	{
+		for (; _urls < Host.OpenedUrls.Count; _urls++) _out("url: " + Host.OpenedUrls[_urls]);
+		for (; _requests < Trollpants.CloudOnce.Cloud.Requests.Count; _requests++) _out("cloud: " + Trollpants.CloudOnce.Cloud.Requests[_requests]);
+		foreach (KeyValuePair<string, double> kv in Trollpants.CloudOnce.Cloud.Provider.Achievements.Progress)
+		{
+			double old;
+			if (_progress.TryGetValue(kv.Key, out old) && old == kv.Value) continue;
+			_progress[kv.Key] = kv.Value;
+			_out("achievement: " + kv.Key + " " + kv.Value.ToString("0.##", CultureInfo.InvariantCulture) + "%");
+		}
 	}
 
 	/// <summary> Every active label, in hierarchy order, as "path: text" </summary>

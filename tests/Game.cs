@@ -14,15 +14,36 @@ static class Game
 	public static readonly List<string> Output = new List<string>();
 	static readonly string Prefs = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "homelessdevil-tests-" + Environment.ProcessId)).FullName, "save.prefs");
 
-	/// <summary> Launches the app: fresh deletes the save first </summary>
+	/// <summary> Ends the previous launch and launches the app as a new process would: fresh deletes the save first </summary>
 	public static void Start(bool fresh)
 	{
+		Program.Quit();
 		foreach (Assembly a in new[] { typeof(Host).Assembly, typeof(GameRuns).Assembly, typeof(Program).Assembly })
 			foreach (Type t in a.GetTypes())
-				if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+			{
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (t.TypeInitializer != null) RunTypeInitializer(t);
+			}
 		Output.Clear();
 		Program.Start(Prefs, fresh, Output.Add);
 		Host.Seed(1);
+	}
+
+	// On .NET 10 a type initializer invoked through reflection does not run again: its body is called from a dynamic
+	// method; static readonly fields get their objects back (compiled code may hold them).
+	static void RunTypeInitializer(Type t)
+	{
+		System.Reflection.Emit.DynamicMethod dm = new System.Reflection.Emit.DynamicMethod("init", null, Type.EmptyTypes, t.Module, true);
+		System.Reflection.Emit.ILGenerator il = dm.GetILGenerator();
+		List<FieldInfo> kept = new List<FieldInfo>();
+		foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			if (f.IsInitOnly) { il.DeclareLocal(f.FieldType); il.Emit(System.Reflection.Emit.OpCodes.Ldsfld, f); il.Emit(System.Reflection.Emit.OpCodes.Stloc, (short)kept.Count); kept.Add(f); }
+		il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);	// (values left on the stack across this call came back wrong: locals)
+		for (int i = 0; i < kept.Count; i++) { il.Emit(System.Reflection.Emit.OpCodes.Ldloc, (short)i); il.Emit(System.Reflection.Emit.OpCodes.Stsfld, kept[i]); }
+		il.Emit(System.Reflection.Emit.OpCodes.Ret);
+		((Action)dm.CreateDelegate(typeof(Action)))();
 	}
 
 	/// <summary> A new user: the logo, the five prologue steps, then GameRuns until the battle has begun </summary>

@@ -1,4 +1,4 @@
-// Stands in for EasyMotion2D's SpriteAnimation: plays a clip for its length (scaled by its state's speed), raising its events by SendMessage, then stops or loops.
+// Stands in for EasyMotion2D's SpriteAnimation: plays a clip for its length (scaled by its state's speed), raising its events by SendMessage, then stops, loops or holds (ClampForever).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -89,7 +89,7 @@ namespace EasyMotion2D
 
 		void Update()
 		{
-			if (!m_playing || m_paused)
+			if (!m_playing || m_paused || m_time >= m_clip.length && m_clip.wrapMode == WrapMode.ClampForever)
 				return;
 			float from = m_time;
 			m_time += Time.deltaTime * m_state.speed;
@@ -102,7 +102,7 @@ namespace EasyMotion2D
 					return;
 				if (!m_clip.loop || m_clip.length <= 0f)
 				{
-					m_playing = false;
+					m_playing = m_clip.wrapMode == WrapMode.ClampForever;
 					m_time = m_clip.length;
 					return;
 				}

@@ -30,6 +30,7 @@ namespace EasyMotion2D
 	{
 		public float length;
 		public bool loop;
+		public WrapMode wrapMode;	// ClampForever: stays playing on its last frame after its end
 		public List<SpriteAnimationEvent> events = new List<SpriteAnimationEvent>();
 		// a body component and one image part, as GEnemy.GetRect reads subComponents[1]
 		public SpriteAnimationComponent[] subComponents = { new SpriteAnimationComponent(), new SpriteAnimationComponent() };

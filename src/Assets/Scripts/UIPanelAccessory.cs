@@ -334,11 +334,11 @@ public class UIPanelAccessory : UIPanelBasic
         {
             GameRuns.Instance.play_wave("sell", false);
 
+            GameDefine.Define.Instance.AddCoin(GetItemSellCost(item));
             AccessoryManager.Instance.ResetItem(Selected);
 
             RestoreScrollView();
 
-            GameDefine.Define.Instance.AddCoin(GetItemSellCost(item));
             Selected = -1;
 
             GameDefine.Define.Instance.save_information();

@@ -71,6 +71,7 @@ public class GItemQuest : GItemObject
                     }
 
                     panel.CurrentQuest[pos] = mission;
+                    panel.SaveMissionData();
                     break;
                 }
             }

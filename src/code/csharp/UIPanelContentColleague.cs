@@ -404,7 +404,7 @@ public class UIPanelContentColleague : MonoBehaviour {
             GameRuns.Instance.m_panelMain.CreateColleagueData(all[Index]);
             GameRuns.Instance.play_wave("draw");
 
-            AchievementManager.Instance.IncrementAchievement(Trollpants.CloudOnce.CloudIDs.AchievementIDs.colleagues2tocollect, GetArmyCount());
+            AchievementManager.Instance.IncrementAchievement(Trollpants.CloudOnce.CloudIDs.AchievementIDs.colleagues2tocollect, GetArmyCount(), true);
         
             //------------------------------------------------------
             // 뽑았다.
@@ -412,6 +412,7 @@ public class UIPanelContentColleague : MonoBehaviour {
             p.Show(all[Index]);
 
             ResetSummonCost();
+            m_lastSealNum = -1;
         }
     }
 
@@ -447,7 +448,7 @@ public class UIPanelContentColleague : MonoBehaviour {
 
             if (olditems > 0)
             {
-                AchievementManager.Instance.IncrementAchievement(Trollpants.CloudOnce.CloudIDs.AchievementIDs.Collect1colleaguesat5Lv, olditems);
+                AchievementManager.Instance.IncrementAchievement(Trollpants.CloudOnce.CloudIDs.AchievementIDs.Collect1colleaguesat5Lv, olditems, true);
             }
 
             UIPanelMain._isNeedLabelUpdate = true;

@@ -141,6 +141,7 @@ public class UIPanelMain : MonoBehaviour
     void SaveGameReturnPrefs()
     {
         PlayerPrefs.SetString("CggI_tXHmwoQAhBD", System.DateTime.Now.ToBinary().ToString());
+        GameDefine.Define.Instance.save_information();
     }
 
     public void EnableSoulGage()

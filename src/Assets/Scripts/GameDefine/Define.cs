@@ -148,6 +148,7 @@ namespace GameDefine
 				WriteString(KeyHead + "CX", AccessoryManager.Instance.toJsonString());
 			if (GameRuns.Instance != null && GameRuns.Instance.m_panelMain != null && GameRuns.Instance.m_panelMain.CurrentQuest.Count > 0)
 				GameRuns.Instance.m_panelMain.SaveMissionData();
+			save_information_skilltime();
 
 			PlayerPrefs.Save();
 		}

@@ -1,5 +1,6 @@
 // Drop table (Data/DropData): one row per enemy kind (0 normal, 1 middle boss, 2 big boss).
-// Random.Range(min, max) excludes max, and maxCount-1 never exceeds the tickets without accessories.
+// Random.Range(min, max) excludes max, and maxCount-1 never exceeds the tickets without accessories;
+// minCount exceeds the other tickets, so a kill always drops a coin.
 namespace StaticData
 {
 	public class DropData

@@ -22,8 +22,9 @@ namespace StaticData
 			return Resources.Load<Texture>("Texture/Skill/" + IconName);
 		}
 
-		// {0} = effect point, {1} = duration in seconds
+		// {0} = effect point, {1} = duration in seconds; lv is the shown level (1 = base), as GetDesc1/GetDesc2 take it
 		public string GetDesc(int lv) {
+			if (lv > 0) --lv;
 			return Localization.Get(DescCode, NormalPoint + UpgradePoint * lv, (KeepTime + KeepTimeUp * lv) / 1000f);
 		}
 	}
