@@ -11,6 +11,13 @@ public class OptionTests
 		Host.Wait(0.5f);
 	}
 
+	// a player new to the service too (the stand-in keeps the progress for the whole process)
+	static void NewPlayerInBattle()
+	{
+		Cloud.Provider.Achievements.Progress.Clear();
+		Game.NewUserInBattle();
+	}
+
 	static double Progress(string id)
 	{
 		double p;
@@ -107,11 +114,11 @@ public class OptionTests
 		Assert.False(Host.Tap("m_BtnOK"));
 		Host.Pause();
 		Host.Resume();
+		Assert.Equal(stones + 50, Define._stoneCount.Int);
 		Define._stage.Int = 99;
 		Host.Wait(12f);
 		Assert.Equal(100, Define._stage.Int);
 		Assert.False(Host.Tap("m_BtnOK"));
-		Assert.Equal(stones + 50, Define._stoneCount.Int);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -132,7 +139,7 @@ public class OptionTests
 	[Fact]
 	public void AchievementAndRankingButtonsOpenTheViewsAndPlayIsReported()
 	{
-		Game.NewUserInBattle();
+		NewPlayerInBattle();
 		OpenOptions();
 		Game.Tap("m_btnArbeit");
 		Game.Tap("m_btnRanking");
@@ -195,7 +202,7 @@ public class OptionTests
 	[Fact]
 	public void AchievementTiersReportTheirPercentAndPassTheTotalToTheNextTier()
 	{
-		Game.NewUserInBattle();
+		NewPlayerInBattle();
 		AchievementManager a = AchievementManager.Instance;
 		for (int i = 0; i < 7; i++) a.IncrementAchievement(CloudIDs.AchievementIDs.Evolution5times, 1, false);
 		Assert.Equal(100, Progress("Evolution5times"));
