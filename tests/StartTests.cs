@@ -6,7 +6,9 @@ public class StartTests
 	[Fact]
 	public void NewUserGoesThroughThePrologueIntoBattleAndLaterStartsStraightInBattle()
 	{
+		AdMobManager.Requests.Clear();
 		Game.NewUserInBattle();
+		Assert.Contains("initializeAdMob", AdMobManager.Requests);	// the resource check's answer was read
 		Assert.Equal(new[] { "scene: GameLogo", "scene: GamePrologue", "scene: GameRuns" }, Game.Output.ToArray());
 		Assert.Equal("1F", Game.Label("m_strFloor"));
 		Assert.NotNull(Game.Label("m_strEnemyName"));
