@@ -89,9 +89,10 @@ public static partial class AssetTable
 			list[i] = Add<UIScrollView>(lo);
 			UIPanelMainList ml = Add<UIPanelMainList>(lo);
 			Set(ml, "m_type", (UIPanelMain.eContentsType)i);
-			Set(ml, "m_grid", Add<UIGrid>(Obj("Grid", lo)));
+			GameObject grid = Obj("Grid", lo);
+			Set(ml, "m_grid", Add<UIGrid>(grid));
 			if (i != 3) Null(ml, "m_teamEditor");
-			if (i == 1) { Null(ml, "m_obListChild"); EvolutionRows(ml); continue; }
+			if (i == 1) { Null(ml, "m_obListChild"); EvolutionRows(grid); continue; }
 			GameObject row = Hidden(Obj("Row", lo));
 			Set(ml, "m_obListChild", row);
 			if (i == 0) QuestRow(row);
@@ -188,9 +189,8 @@ public static partial class AssetTable
 	}
 
 	// the Evolution tab: four rows in the scene (attack, HP, action skill: upgrade buttons; evolution: promotion button)
-	static void EvolutionRows(UIPanelMainList ml)
+	static void EvolutionRows(GameObject grid)
 	{
-		GameObject grid = ml.transform.Find("Grid").gameObject;
 		for (int i = 0; i < 4; i++)
 		{
 			UIPanelContentEvolution r = Add<UIPanelContentEvolution>(Obj(i.ToString("D3"), grid));

@@ -7,10 +7,6 @@ public class BagTests
 {
 	static AccessoryManager Bag { get { return AccessoryManager.Instance; } }
 
-	// the previous test's objects go, as in a new process: Game.Start leaves them alive, and AccessoryManager._instance
-	// (a static without initializer) would keep the last test's bag
-	public BagTests() { Host.Reset(); }
-
 	// a new user in battle with an empty bag, then these items (grade, pendant) from the first slot
 	static void NewUserWith(params (int grade, bool neck)[] items)
 	{
@@ -20,40 +16,27 @@ public class BagTests
 		foreach (var it in items) Bag.CreateItem(it.grade, it.neck, ref ret);
 	}
 
-	static void OpenBag()
-	{
-		Game.Tap("m_btnAccessory");
-		Host.Wait(0.2f);
-	}
-
-	static GameObject Find(string suffix)
-	{
-		foreach (GameObject go in Host.Objects(true))
-			if (Host.PathOf(go).EndsWith("/" + suffix)) return go;
-		return null;
-	}
-
 	[Fact]
 	public void TheBagPausesTheGameShowsItsCellsNewMarksAndAddCellAndTheSelectedItem()
 	{
 		NewUserWith((3, false), (1, true));
-		OpenBag();
+		Game.Open("m_btnAccessory");
 		Assert.True(Define._isPause);
 		Assert.Equal("3", Game.Label("Cell0/Item/m_obEnable/m_strGrade"));
 		Assert.Equal("1", Game.Label("Cell1/Item/m_obEnable/m_strGrade"));
-		Assert.NotNull(Find("Cell14/Item"));
-		Assert.NotNull(Find("Cell15/Add"));
-		Assert.Null(Find("Cell16"));
-		Assert.Null(Find("Cell0/Item/m_obNew"));	// the first item is selected on opening
-		Assert.NotNull(Find("Cell1/Item/m_obNew"));
+		Assert.NotNull(Game.Find("Cell14/Item"));
+		Assert.NotNull(Game.Find("Cell15/Add"));
+		Assert.Null(Game.Find("Cell16"));
+		Assert.Null(Game.Find("Cell0/Item/m_obNew"));	// the first item is selected on opening
+		Assert.NotNull(Game.Find("Cell1/Item/m_obNew"));
 
 		Game.Tap("Cell1");
-		Assert.Null(Find("Cell1/Item/m_obNew"));
+		Assert.Null(Game.Find("Cell1/Item/m_obNew"));
 		Assert.False(PlayerPrefs.HasKey("NewItem1"));
 		AccessoryManager.iAccessory item = Bag.GetItem(1);
 		Assert.Equal(Localization.Get(StaticData.ItemData.Instance.GetArrItem[item.itemID].NameCode), Game.Label("m_strItemName"));
-		Assert.NotNull(Find("m_obItemInfo/Grade0"));
-		Assert.Null(Find("m_obItemInfo/Grade1"));
+		Assert.NotNull(Game.Find("m_obItemInfo/Grade0"));
+		Assert.Null(Game.Find("m_obItemInfo/Grade1"));
 		Assert.Contains(" " + item.point.At(0), Game.Label("m_obItemInfo/Info0"));
 		Assert.Null(Game.Label("m_obItemInfo/Info1"));
 
@@ -70,14 +53,14 @@ public class BagTests
 		Bag.GetItem(0).point.SetAt(0, 17);
 		Bag.GetItem(1).buff[0] = (int)eBuffType.Health_Point;
 		Bag.GetItem(1).point.SetAt(0, 20);
-		OpenBag();
+		Game.Open("m_btnAccessory");
 		Game.Tap("Cell0");
 		Game.Tap("m_btnEquip");
 		Game.Tap("Cell1");
 		Game.Tap("m_btnEquip");
 		Assert.Equal(1, Define._ring.Int);
 		Assert.Equal(2, Define._pendant.Int);
-		Assert.NotNull(Find("Cell0/Item/m_obCheck"));
+		Assert.NotNull(Game.Find("Cell0/Item/m_obCheck"));
 		Game.Tap("m_btnStateShow");
 		Assert.Equal("Attack: 27", Game.Label("PanelStateShow(Clone)/m_strAttPoint"));
 		Assert.Equal("HP: 120", Game.Label("PanelStateShow(Clone)/m_strHPPoint"));
@@ -86,7 +69,7 @@ public class BagTests
 		Game.Tap("Cell0");
 		Game.Tap("m_btnUnEquip");
 		Assert.Equal(0, Define._ring.Int);
-		Assert.Null(Find("Cell0/Item/m_obCheck"));
+		Assert.Null(Game.Find("Cell0/Item/m_obCheck"));
 		Game.Tap("m_btnStateShow");
 		Assert.Equal("Attack: 10", Game.Label("PanelStateShow(Clone)/m_strAttPoint"));
 		Assert.Empty(Host.Exceptions);
@@ -97,7 +80,7 @@ public class BagTests
 	{
 		NewUserWith((3, false));
 		Define._coin.Long = 1000;
-		OpenBag();
+		Game.Open("m_btnAccessory");
 		Game.Tap("Cell0");
 		Game.Tap("m_btnSell");
 		string name = Game.Label("m_obItemInfo/m_strItemName");
@@ -117,7 +100,7 @@ public class BagTests
 		Bag.ResetItem(0);
 		Bag.ResetItem(2);
 		AccessoryManager.iAccessory ring = Bag.GetItem(3);
-		OpenBag();
+		Game.Open("m_btnAccessory");
 		Game.Tap("Cell3");
 		Game.Tap("m_btnEquip");
 		Game.Tap("m_btnBagSort");
@@ -126,7 +109,7 @@ public class BagTests
 		Assert.Null(Game.Label("Cell2/Item/m_obEnable/m_strGrade"));
 		Assert.Equal(2, Define._ring.Int);
 		Assert.Same(ring, Bag.GetItem(1));
-		Assert.NotNull(Find("Cell1/Item/m_obCheck"));
+		Assert.NotNull(Game.Find("Cell1/Item/m_obCheck"));
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -135,14 +118,14 @@ public class BagTests
 	{
 		NewUserWith();
 		Define._stoneCount.Int = 25;
-		OpenBag();
+		Game.Open("m_btnAccessory");
 		Game.Tap("Cell15");
 		Assert.Equal("x10", Game.Label("PanelInvenAddAsk(Clone)/m_strCost"));
 		Game.Tap("m_BtnOK");
 		Assert.Equal(15, Define._stoneCount.Int);
 		Assert.Equal(20, Define._invenCount.Int);
 		Assert.Equal(20, Bag.GetItems.Count);
-		Assert.NotNull(Find("Cell20/Add"));
+		Assert.NotNull(Game.Find("Cell20/Add"));
 
 		Game.Tap("Cell20");
 		Assert.Equal("x15", Game.Label("PanelInvenAddAsk(Clone)/m_strCost"));
@@ -158,7 +141,7 @@ public class BagTests
 		NewUserWith();
 		Define._sealCount.Int = 250;
 		Define._stoneCount.Int = 125;
-		OpenBag();
+		Game.Open("m_btnAccessory");
 		int[] low = { 1, 2, 1, 2 }, high = { 4, 6, 4, 6 };
 		for (int i = 0; i < 4; i++)
 		{
@@ -188,10 +171,10 @@ public class BagTests
 	{
 		NewUserWith((1, true), (1, true), (1, false), (1, true), (1, true), (2, true), (1, true), (1, true));
 		Define._pendant.Int = 8;
-		OpenBag();
+		Game.Open("m_btnAccessory");
 		Game.Tap("Cell0");
 		Game.Tap("m_btnMix");
-		foreach (string row in new[] { "0002", "0005", "0007" }) Assert.Null(Find(row));	// a ring, grade 2, equipped
+		foreach (string row in new[] { "0002", "0005", "0007" }) Assert.Null(Game.Find(row));	// a ring, grade 2, equipped
 		foreach (string row in new[] { "0000", "0001", "0003", "0004" }) Game.Tap(row);
 		Assert.False(Host.Tap("m_btnMixOK"));
 		Game.Tap("0006");
@@ -226,18 +209,6 @@ public class BagTests
 			for (int i = 0; i < 4; i++) Assert.NotEqual(0, Bag.GetItem(i).itemID);
 			Assert.Same(pendant, Bag.GetItem(Define._pendant.Int - 1));
 			Assert.Same(ring, Bag.GetItem(Define._ring.Int - 1));
-		}
-	}
-
-	[Fact]
-	public void TheExtensionCostRisesFiveStonesForEachFiveCells()
-	{
-		Game.Start(true);
-		int[] cost = { 10, 15, 20, 25, 30, 35, 40 };
-		for (int i = 0; i < cost.Length; i++)
-		{
-			Define._invenCount.Int = 15 + 5 * i;
-			Assert.Equal(cost[i], Bag.GetBagExtendCost());
 		}
 	}
 

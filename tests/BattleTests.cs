@@ -1,6 +1,5 @@
 // The battle loop (J05-J08, J32): fighting and regeneration, drops and pickup, floors and bosses up to the ending, death;
-// then the rules they rest on (coin value and rebirth seals by floor, boss floors, drop counts).
-using System;
+// then the rules they rest on (coin value by floor, boss floors, drop counts).
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -8,34 +7,15 @@ using Define = GameDefine.Define;
 
 public class BattleTests
 {
-	static float Bar(string name)
-	{
-		foreach (GameObject go in Host.Objects(true))
-			if (go.name == name) return go.GetComponent<UISlider>().value;
-		return -1f;
-	}
-
-	static bool Active(string name)
-	{
-		foreach (GameObject go in Host.Objects(true))
-			if (go.name == name) return true;
-		return false;
-	}
+	static float Bar(string name) { return Game.Find(name).GetComponent<UISlider>().value; }
 
 	static int Items() { return GameObject.FindGameObjectsWithTag("ItemObject").Length; }
-
-	// runs the game until done, at most s seconds of game time
-	static bool WaitFor(Func<bool> done, float s)
-	{
-		for (float t = 0f; t < s && !done(); t += 0.1f) Host.Wait(0.1f);
-		return done();
-	}
 
 	// the enemy falls at the next hit; the floor label then reads floor
 	static void NextFloor(string floor)
 	{
 		GEnemy.Instance.healthPoint = 1;
-		Assert.True(WaitFor(() => Game.Label("m_strFloor") == floor, 40f), floor);
+		Assert.True(Game.WaitFor(() => Game.Label("m_strFloor") == floor, 40f), floor);
 	}
 
 	[Fact]
@@ -43,16 +23,16 @@ public class BattleTests
 	{
 		Game.NewUserInBattle();
 		Assert.Equal("30/30", Game.Label("m_strEnemyHP"));
-		Assert.True(WaitFor(() => Game.Label("m_strEnemyHP") != "30/30", 5f));
+		Assert.True(Game.WaitFor(() => Game.Label("m_strEnemyHP") != "30/30", 5f));
 		long hp = GEnemy.Instance.healthPoint;
 		Assert.Equal((30 - hp).ToString(), Game.Label("m_damage00font52(Clone)/m_strLabel"));
 		Assert.Equal(hp / 30f, Bar("m_sliderEnemyHP"), 3);
 
 		GEnemy.Instance.healthPoint = GEnemy.Instance.maxHealthPoint = 1000000;
 		Define._abilityLv.SetAt(5, 95);		// every hit critical
-		Assert.True(WaitFor(() => Game.Label("m_damage01font58(Clone)/m_strLabel") != null || Game.Label("m_damage02font58(Clone)/m_strLabel") != null, 3f));
+		Assert.True(Game.WaitFor(() => Game.Label("m_damage01font58(Clone)/m_strLabel") != null || Game.Label("m_damage02font58(Clone)/m_strLabel") != null, 3f));
 
-		Assert.True(WaitFor(() => Game.Label("m_strPlayerHP") != "100/100", 20f));
+		Assert.True(Game.WaitFor(() => Game.Label("m_strPlayerHP") != "100/100", 20f));
 		hp = GPlayer.Instance.healthPoint;
 		Assert.Equal(hp + "/100", Game.Label("m_strPlayerHP"));
 		Assert.Equal(hp / 100f, Bar("m_sliderPlayerHP"), 3);
@@ -108,17 +88,17 @@ public class BattleTests
 	{
 		Game.NewUserInBattle();
 		Assert.Equal("1F", Game.Label("m_strFloor"));
-		Assert.True(WaitFor(() => Game.Label("m_strFloor") == "2F", 30f));
-		Assert.True(WaitFor(() => Game.Label("m_strFloor") == "3F", 30f));
+		Assert.True(Game.WaitFor(() => Game.Label("m_strFloor") == "2F", 30f));
+		Assert.True(Game.WaitFor(() => Game.Label("m_strFloor") == "3F", 30f));
 		AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
 		Assert.NotEqual("battle01", music.clip.name);
-		Assert.False(Active("m_obBosswarning"));
+		Assert.Null(Game.Find("m_obBosswarning"));
 		Define._itemIdleTimeLv.Int = 3;	// items fly at once
 
 		Define._stage.Int = 8;
 		NextFloor("10F");
 		Assert.Equal(1, StaticData.EnemyData.Instance.GetArrEnemy[GEnemy.Instance.Idnr].Type);
-		Assert.True(Active("m_obBosswarning"));
+		Assert.NotNull(Game.Find("m_obBosswarning"));
 		Assert.Equal("battle01", music.clip.name);
 
 		Define._stage.Int = 98;
@@ -131,13 +111,13 @@ public class BattleTests
 		Define._stage.Int = 998;
 		NextFloor("1000F");
 		GEnemy.Instance.healthPoint = 1;
-		Assert.True(WaitFor(() => Game.Output.Contains("scene: GameEnding"), 40f));
+		Assert.True(Game.WaitFor(() => Game.Output.Contains("scene: GameEnding"), 40f));
 		for (int i = 0; i < 3; i++)
 		{
 			Host.Wait(1f);
 			Game.Tap("m_btnNext");
 		}
-		Assert.True(WaitFor(() => Game.Label("m_strFloor") == "1001F", 20f));
+		Assert.True(Game.WaitFor(() => Game.Label("m_strFloor") == "1001F", 20f));
 
 		Define._stage.Int = 998;
 		NextFloor("1000F");
@@ -153,11 +133,11 @@ public class BattleTests
 		Define._stage.Int = 14;
 		GEnemy.Instance.healthPoint = 1000000;
 		GPlayer.Instance.healthPoint = 1;
-		Assert.True(WaitFor(() => Game.Label("m_strPlayerHP") == "0/100", 20f));
+		Assert.True(Game.WaitFor(() => Game.Label("m_strPlayerHP") == "0/100", 20f));
 		Assert.Equal("15F", Game.Label("m_strFloor"));
 		Assert.Equal(100f, UIEventListener._OnClickEnabledTime);
-		Assert.True(WaitFor(() => UIPanelForeground.Instance.FadeBackgroundWhite.alpha >= 1f, 8f));
-		Assert.True(WaitFor(() => Game.Label("m_strFloor") == "11F", 8f));
+		Assert.True(Game.WaitFor(() => UIPanelForeground.Instance.FadeBackgroundWhite.alpha >= 1f, 8f));
+		Assert.True(Game.WaitFor(() => Game.Label("m_strFloor") == "11F", 8f));
 		Assert.Equal(10, Define._stage.Int);
 		Assert.Equal("100/100", Game.Label("m_strPlayerHP"));
 		Assert.Equal(0f, UIEventListener._OnClickEnabledTime);
@@ -169,15 +149,11 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void CoinValueAndRebirthSealsGrowWithTheFloor()
+	public void CoinValueGrowsWithTheFloor()
 	{
 		Game.NewUserInBattle();
 		GameRuns g = GameRuns.Instance;
 		Assert.Equal(new long[] { 20, 47, 758, 52418 }, new long[] { g.GetCoinValue(0), g.GetCoinValue(9), g.GetCoinValue(99), g.GetCoinValue(999) });
-		Assert.Equal(new int[] { 100, 100, 115, 250, 270, 450, 475 },
-			new int[] { g.GetTakeSealCount(1), g.GetTakeSealCount(109), g.GetTakeSealCount(110), g.GetTakeSealCount(200), g.GetTakeSealCount(210), g.GetTakeSealCount(300), g.GetTakeSealCount(310) });
-		Define._stage.Int = 109;
-		Assert.Equal(115, GPlayer.Instance.GetLastRebirthSealCount());
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -12,8 +12,7 @@ public class ColleagueTests
 	{
 		Game.NewUserInBattle();
 		foreach (int id in owned) Define._armyLv.SetAt(id - 1, 1);
-		Game.Tap("TabColleague");
-		Host.Wait(0.5f);
+		Game.Open("TabColleague");
 	}
 
 	static void Employ(int id) { Game.Tap(id.ToString("D3") + "/m_btnGetMember"); }
@@ -31,10 +30,11 @@ public class ColleagueTests
 	}
 
 	[Fact]
-	public void SummonGivesANewColleagueAndShowsWhoCame()
+	public void TheFirstSummonIsFreeGivesANewColleagueAndShowsWhoCame()
 	{
 		OnColleagueTab();
 		Game.Tap("m_btnSummon");
+		Assert.Equal(0, Define._sealCount.Int);
 		int id = Array.FindIndex(Define._armyLv.ToIntArray(), lv => lv == 1) + 1;
 		Assert.True(id > 0);
 		Host.Wait(1f);
@@ -43,6 +43,8 @@ public class ColleagueTests
 		Assert.Equal("-" + name + "- Lv1", Game.Label(id.ToString("D3") + "/m_strName"));
 		Game.Tap("PanelSummonResult(Clone)/m_btnOK");
 		Assert.Null(Game.Label("PanelSummonResult(Clone)/m_strName"));
+		Assert.False(Host.Tap("m_btnSummon"));	// the next costs 100
+		Assert.Equal(1, Define._armyLv.ToIntArray().Sum());
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -241,13 +243,6 @@ public class ColleagueTests
 		Host.Step();
 		Assert.Equal("x200", Game.Label("m_strSummonCost"));
 		Assert.False(Host.Tap("m_btnSummon"));	// 50 < 200
-		// the first one is free, and then the next costs 100
-		OnColleagueTab();
-		Game.Tap("m_btnSummon");
-		Host.Step();
-		Assert.Equal(0, Define._sealCount.Int);
-		Assert.False(Host.Tap("m_btnSummon"));
-		Assert.Equal(1, Define._armyLv.ToIntArray().Sum());
 		Assert.Empty(Host.Exceptions);
 	}
 }

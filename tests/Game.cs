@@ -46,16 +46,22 @@ static class Game
 		((Action)dm.CreateDelegate(typeof(Action)))();
 	}
 
-	/// <summary> A new user: the logo, the five prologue steps, then GameRuns until the battle has begun </summary>
-	public static void NewUserInBattle()
+	/// <summary> A new user: the logo and the five prologue steps, GameRuns just loaded </summary>
+	public static void NewUser()
 	{
 		Start(true);
 		Host.Wait(4f);
 		for (int i = 0; i < 5; i++)
 		{
-			Assert.True(Host.Tap("m_btnNext"));
+			Tap("m_btnNext");
 			Host.Wait(2f);
 		}
+	}
+
+	/// <summary> A new user, then GameRuns until the battle has begun </summary>
+	public static void NewUserInBattle()
+	{
+		NewUser();
 		Host.Wait(8f);
 	}
 
@@ -82,5 +88,30 @@ static class Game
 	public static void Tap(string name)
 	{
 		Assert.True(Host.Tap(name), "tap " + name);
+	}
+
+	/// <summary> Taps the button (a tab, the bag, the options) and lets its panel open </summary>
+	public static void Open(string name)
+	{
+		Tap(name);
+		Host.Wait(0.5f);
+	}
+
+	/// <summary> The first object (active only, or any) whose path ends with the name, or null </summary>
+	public static GameObject Find(string name, bool activeOnly = true)
+	{
+		foreach (GameObject go in Host.Objects(activeOnly))
+		{
+			string p = Host.PathOf(go);
+			if (p == name || p.EndsWith("/" + name)) return go;
+		}
+		return null;
+	}
+
+	/// <summary> Runs the game until done, at most s seconds of game time </summary>
+	public static bool WaitFor(Func<bool> done, float s)
+	{
+		for (float t = 0f; t < s && !done(); t += 0.1f) Host.Wait(0.1f);
+		return done();
 	}
 }

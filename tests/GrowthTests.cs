@@ -8,18 +8,12 @@ using Xunit;
 
 public class GrowthTests
 {
-	static void Open(string tab)
-	{
-		Game.Tap("Tab" + tab);
-		Host.Wait(0.2f);
-	}
-
 	[Fact]
 	public void GoldUpgradesRaiseAttackHpAndSkillAndTwoQuickTapsOfferTenOrFiftyMore()
 	{
 		Game.NewUserInBattle();
 		Define._coin.Long = 0;
-		Open("Evolution");
+		Game.Open("TabEvolution");
 		Assert.False(Host.Tap("000/m_btnUpgrade"));		// 100 coins needed
 
 		Define._coin.Long = 60000;
@@ -62,7 +56,7 @@ public class GrowthTests
 	public void EvolveWithSoulsAndCoinsChangesLookAndBonusesAndTheGaugesFollow()
 	{
 		Game.NewUserInBattle();
-		Open("Evolution");
+		Game.Open("TabEvolution");
 		Assert.Equal("0/3", Game.Label("SoulGage2/Slot0/m_strCount"));
 		Assert.Equal("0/3", Game.Label("SoulGage2/Slot1/m_strCount"));
 		Define._seoulCount.SetAt(0, 3);
@@ -101,7 +95,7 @@ public class GrowthTests
 	{
 		Game.NewUserInBattle();
 		Define._sealCount.Int = 1;
-		Open("Ability");
+		Game.Open("TabAbility");
 		Assert.False(Host.Tap("005/m_btnUpgrade"));		// 2 seals needed
 		Game.Tap("002/m_btnUpgrade");
 		Assert.Equal(0, Define._sealCount.Int);
@@ -128,7 +122,7 @@ public class GrowthTests
 	{
 		Game.NewUserInBattle();
 		Define._stage.Int = 99;
-		Open("Ability");
+		Game.Open("TabAbility");
 		Assert.False(Host.Tap("000/m_btnPromotion"));
 		Define._stage.Int = 100;
 		Define._coin.Long = 5000;
@@ -155,7 +149,7 @@ public class GrowthTests
 
 		Define._stage.Int = 109;
 		Define._stoneCount.Int = 300;
-		Open("Ability");
+		Game.Open("TabAbility");
 		Game.Tap("000/m_btnPromotion");
 		Assert.Equal("Seals to receive: 115", Game.Label("m_strGetSealNum"));
 		Host.Seed(3);
@@ -179,7 +173,7 @@ public class GrowthTests
 		Define._healthLv.Int = 50;
 		Define._attSklLv.Int = 999;
 		Define._coin.Long = 100000000;
-		Open("Evolution");
+		Game.Open("TabEvolution");
 		Assert.Equal("421", Game.Label("000/m_strUpgradeCost"));		// 0.125 lv^3 + 2.1875 lv^2 - 2.2497 lv + 99.841, rounded
 		Assert.Equal("21081", Game.Label("001/m_strUpgradeCost"));
 		Assert.False(Host.Tap("002/m_btnUpgrade"));		// level 999 is the last
@@ -187,8 +181,8 @@ public class GrowthTests
 		Assert.Equal(100000000 - 421, Define._coin.Long);
 
 		Define._abilityLv.SetAt(8, 5);				// 5 x 2% off
-		Open("Quest");
-		Open("Evolution");
+		Game.Open("TabQuest");
+		Game.Open("TabEvolution");
 		Assert.Equal("456", Game.Label("000/m_strUpgradeCost"));
 		Assert.Empty(Host.Exceptions);
 	}
@@ -198,7 +192,7 @@ public class GrowthTests
 	{
 		Game.NewUserInBattle();
 		Define._sealCount.Int = 300;
-		Open("Ability");
+		Game.Open("TabAbility");
 		Assert.Equal("x 3", Game.Label("008/m_strSealNum"));	// base 3, +2 a level after the first
 		int[] need = { 3, 3, 5, 7 };
 		for (int lv = 0; lv < 3; lv++)
@@ -222,7 +216,7 @@ public class GrowthTests
 	public void RebirthSealsGrowPerTenFloorsPastOneHundredAndTheTalentPacksTypeAndPoints()
 	{
 		Game.NewUserInBattle();
-		int[,] seals = { { 99, 100 }, { 109, 115 }, { 198, 235 }, { 199, 250 }, { 209, 270 }, { 299, 450 } };
+		int[,] seals = { { 99, 100 }, { 108, 100 }, { 109, 115 }, { 198, 235 }, { 199, 250 }, { 209, 270 }, { 299, 450 }, { 309, 475 } };
 		for (int i = 0; i < seals.GetLength(0); i++)
 		{
 			Define._stage.Int = seals[i, 0];

@@ -5,12 +5,6 @@ using Xunit;
 
 public class OptionTests
 {
-	static void OpenOptions()
-	{
-		Game.Tap("m_btnOption");
-		Host.Wait(0.5f);
-	}
-
 	// a player new to the service too (the stand-in keeps the progress for the whole process)
 	static void NewPlayerInBattle()
 	{
@@ -44,7 +38,7 @@ public class OptionTests
 	public void OptionPanelPausesTogglesKeepTheirStateAfterQuittingAndReplaysTheStory()
 	{
 		Game.NewUserInBattle();
-		OpenOptions();
+		Game.Open("m_btnOption");
 		Assert.True(Define._isPause);
 		string hp = Game.Label("m_strEnemyHP");
 		Host.Wait(3f);
@@ -56,7 +50,7 @@ public class OptionTests
 		Assert.Equal(30, Application.targetFrameRate);
 		Game.Tap("m_btnExit");
 		Assert.False(Define._isPause);
-		OpenOptions();
+		Game.Open("m_btnOption");
 		Assert.False(Host.Tap("m_btnEndingAgain"));
 		Game.Tap("m_btnPrologueAgain");
 		Host.Wait(2f);
@@ -66,7 +60,7 @@ public class OptionTests
 		Game.Restart();
 		Assert.False(Define._enablemusic || Define._enablesound || Define._enablequality || Define._enablespeech || Define._enablealarm);
 		Assert.Equal(30, Application.targetFrameRate);
-		OpenOptions();
+		Game.Open("m_btnOption");
 		Assert.Equal("Alarm OFF", Game.Label("m_obAlarmOff"));
 		Assert.Equal("Speech OFF", Game.Label("m_obSpeechOff"));
 		Assert.Equal("Quality LOW", Game.Label("m_obQualityArrow0"));
@@ -80,7 +74,7 @@ public class OptionTests
 	public void LanguageButtonAsksThenReloadsTheSceneInThatLanguage()
 	{
 		Game.NewUserInBattle();
-		OpenOptions();
+		Game.Open("m_btnOption");
 		Game.Tap("m_btnLanguage");
 		Game.Tap("m_btnJapan");
 		Assert.Equal("Change the language to 日本語?", Game.Label("m_strContent"));
@@ -126,7 +120,7 @@ public class OptionTests
 	public void MoreGamesListsTheOtherGamesOfTheCompanyAndOpensTheirStorePages()
 	{
 		Game.NewUserInBattle();
-		OpenOptions();
+		Game.Open("m_btnOption");
 		Game.Tap("m_btnMoreGame");
 		Host.Wait(0.5f);
 		Assert.False(Host.Tap("Content02"));
@@ -140,7 +134,7 @@ public class OptionTests
 	public void AchievementAndRankingButtonsOpenTheViewsAndPlayIsReported()
 	{
 		NewPlayerInBattle();
-		OpenOptions();
+		Game.Open("m_btnOption");
 		Game.Tap("m_btnArbeit");
 		Game.Tap("m_btnRanking");
 		Assert.Equal(new[] { "Achievements.ShowOverlay", "Leaderboards.ShowOverlay:" }, Cloud.Requests.GetRange(Cloud.Requests.Count - 2, 2).ToArray());
@@ -177,7 +171,7 @@ public class OptionTests
 	{
 		Game.NewUserInBattle();
 		Host.Wait(30f);
-		OpenOptions();
+		Game.Open("m_btnOption");
 		Game.Tap("m_btnCloudSave");
 		Assert.Equal("Game data saved to the cloud.", Game.Label("m_strContent"));
 		Game.Tap("m_btnCenterOK");
@@ -187,7 +181,7 @@ public class OptionTests
 		Define._stoneCount.Int = 777;
 		Assert.NotEqual(saved[1], Game.Label("m_strGameMoney"));
 
-		OpenOptions();
+		Game.Open("m_btnOption");
 		Game.Tap("m_btnCloudLoad");
 		Assert.Equal("Game data loaded from the cloud.", Game.Label("m_strContent"));
 		Game.Tap("m_btnCenterOK");

@@ -9,8 +9,6 @@ public class QuestTests
 {
 	static UIPanelMain Main { get { return GameRuns.Instance.m_panelMain; } }
 
-	static GameObject Find(string name) { return Host.Objects(false).First(o => o.name == name); }
-
 	static int[] Held() { return Main.CurrentQuest.Select(m => m.idnr).ToArray(); }
 
 	static UIPanelContentQuest Row(int id)
@@ -63,17 +61,17 @@ public class QuestTests
 	public void EverySecondFloorTheNoticeOffersASubQuestToAcceptOrRefuse()
 	{
 		Game.NewUserInBattle();
-		GameObject notice = Find("m_btnNoticQuest");
+		GameObject notice = Game.Find("m_btnNoticQuest", false);
 		int floors = 0;
 		while (!notice.activeSelf && floors < 3) { NextFloor(); floors++; }
 		Assert.True(notice.activeSelf && floors <= 2);
 
 		Game.Tap("m_btnNoticQuest");
 		Assert.False(notice.activeSelf);
-		Assert.True(Find("m_btnAccept").activeInHierarchy && Find("m_btnRefuse").activeInHierarchy);
+		Assert.True(Game.Find("m_btnAccept", false).activeInHierarchy && Game.Find("m_btnRefuse", false).activeInHierarchy);
 		Assert.NotEmpty(Game.Label("m_strCondition"));
 		Game.Tap("m_btnRefuse");
-		Assert.False(Find("m_btnAccept").activeInHierarchy);
+		Assert.False(Game.Find("m_btnAccept", false).activeInHierarchy);
 		Assert.Equal(new[] { 1 }, Held());
 
 		NextFloor();
@@ -101,7 +99,7 @@ public class QuestTests
 
 		TapRow(8, "m_btnShow");
 		Assert.Equal("Defeat 50 enemies", Game.Label("m_strCondition"));
-		Assert.False(Find("m_btnAccept").activeInHierarchy);
+		Assert.False(Game.Find("m_btnAccept", false).activeInHierarchy);
 		Game.Tap("PanelQuestComfirm(Clone)/m_btnOK");
 		Assert.Null(Game.Label("m_strCondition"));
 
@@ -180,7 +178,7 @@ public class QuestTests
 	public void SubQuestsAreCappedAtFivePlusTheShopSlots()
 	{
 		Game.NewUserInBattle();
-		GameObject notice = Find("m_btnNoticQuest");
+		GameObject notice = Game.Find("m_btnNoticQuest", false);
 		for (int i = 0; i < 5; i++)
 		{
 			Main.ShowQuestNotic(true);

@@ -5,43 +5,15 @@ using GameDefine;
 using UnityEngine;
 using Xunit;
 
-public class ShopTests : IDisposable
+public class ShopTests
 {
 	static readonly string[] BuffKeys = { "CggI_tXHmwoQAhAP", "CggI_tXHmwoQAhAQ", "CggI_tXHmwoQAhAR" };
 
-	static GameObject Find(string suffix)
-	{
-		foreach (GameObject go in Host.Objects(false))
-		{
-			string p = Host.PathOf(go);
-			if (p == suffix || p.EndsWith("/" + suffix)) return go;
-		}
-		return null;
-	}
-
-	// A new launch: the ad and billing stand-ins' listeners and singletons (no initializer, so a re-run of the type
-	// initializers keeps those of earlier launches) are dropped, and the statics these tests change are put back.
-	static void NewUser()
-	{
-		foreach (Type t in new[] { typeof(UnityAdsManager), typeof(Vungle), typeof(AdColony), typeof(GoogleIABEventListener), typeof(AdMobManager) })
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (!f.IsInitOnly && !f.FieldType.IsValueType) f.SetValue(null, null);
-		new ShopTests().Dispose();
-		Game.NewUserInBattle();
-	}
-
-	public void Dispose()
-	{
-		Define._stoneCount.Int = 0; Define._questNumLv.Int = 0; Define._itemIdleTimeLv.Int = 0;
-		Define._ispurchase = 0; Define._isEnableBanner = true;
-	}
-
 	static void OpenShop(int stones)
 	{
-		NewUser();
+		Game.NewUserInBattle();
 		Define._stoneCount.Int = stones;
-		Game.Tap("TabShop");
-		Host.Wait(0.5f);
+		Game.Open("TabShop");
 	}
 
 	static void Age(string key, double seconds)
@@ -68,10 +40,10 @@ public class ShopTests : IDisposable
 		{
 			Assert.True(PlayerPrefs.HasKey(BuffKeys[i]));
 			Assert.Matches("^(09:5[0-9]|10:00)$", Game.Label("00" + (2 + i) + "/m_strRemainBuffTime"));
-			Assert.True(Find("ShopBuff/Buff" + i).activeSelf);
-			Assert.Equal(icons[i], Find("Buff" + i + "/Icon").GetComponent<UISprite>().spriteName);
+			Assert.True(Game.Find("ShopBuff/Buff" + i, false).activeSelf);
+			Assert.Equal(icons[i], Game.Find("Buff" + i + "/Icon", false).GetComponent<UISprite>().spriteName);
 		}
-		Assert.NotNull(Find("Shopbuff00(Clone)"));
+		Assert.NotNull(Game.Find("Shopbuff00(Clone)", false));
 		Assert.Equal(att * 2, long.Parse(Game.Label("m_strAttPoint")));
 		Assert.Equal(hp * 2, long.Parse(Game.Label("m_strHPPoint")));
 		Assert.Equal(gold + 1f, GPlayer.Instance.GetLastCoinIncreaseAfterEnemyKill(true), 3);
@@ -88,7 +60,7 @@ public class ShopTests : IDisposable
 		long att = long.Parse(Game.Label("m_strAttPoint"));
 		Game.Tap("002/m_btnStone");
 		Game.Restart();
-		Assert.True(Find("ShopBuff/Buff0").activeSelf);
+		Assert.True(Game.Find("ShopBuff/Buff0", false).activeSelf);
 		Assert.Equal(att * 2, long.Parse(Game.Label("m_strAttPoint")));
 
 		Age(BuffKeys[0], 599);
@@ -97,8 +69,8 @@ public class ShopTests : IDisposable
 		Age(BuffKeys[0], 601);
 		Host.Wait(1.5f);
 		Assert.False(PlayerPrefs.HasKey(BuffKeys[0]));
-		Assert.False(Find("ShopBuff/Buff0").activeSelf);
-		Assert.Null(Find("Shopbuff00(Clone)"));
+		Assert.False(Game.Find("ShopBuff/Buff0", false).activeSelf);
+		Assert.Null(Game.Find("Shopbuff00(Clone)", false));
 		Assert.Equal(att, long.Parse(Game.Label("m_strAttPoint")));
 		Define._stoneCount.Int = 20;
 		Game.Tap("TabShop");
@@ -118,7 +90,7 @@ public class ShopTests : IDisposable
 		Assert.Equal(coin + pay, Define._coin.Long);
 		Assert.Equal(0, Define._stoneCount.Int);
 		Assert.Equal("+" + pay.ToString("#,##0"), Game.Label("PanelVideoResult(Clone)/m_strNum"));
-		Assert.True(Find("PanelVideoResult(Clone)/m_obGold").activeSelf);
+		Assert.True(Game.Find("PanelVideoResult(Clone)/m_obGold", false).activeSelf);
 		Game.Tap("m_btnOK");
 		Assert.Null(Game.Label("PanelVideoResult(Clone)/m_strNum"));
 		Assert.Empty(Host.Exceptions);
@@ -161,7 +133,7 @@ public class ShopTests : IDisposable
 		Assert.Equal("ShowUnityAdsVedio:0", UnityAdsManager.Requests[^1]);
 		Assert.InRange(Define._stoneCount.Int, 10, 15);
 		Assert.Equal("+" + Define._stoneCount.Int, Game.Label("PanelVideoResult(Clone)/m_strNum"));
-		Assert.True(Find("PanelVideoResult(Clone)/m_obStone").activeSelf);
+		Assert.True(Game.Find("PanelVideoResult(Clone)/m_obStone", false).activeSelf);
 		Assert.Matches("^(19:5[0-9]|20:00)$", Game.Label("000/m_strRemainVideoTime"));
 		Assert.False(Host.Tap("000/m_btnFree"));
 		Game.Tap("m_btnOK");
@@ -172,7 +144,7 @@ public class ShopTests : IDisposable
 		Assert.Equal("ShowUnityAdsVedio:1", UnityAdsManager.Requests[^1]);
 		Assert.Equal(coin + pay, Define._coin.Long);
 		Assert.Equal("+" + pay.ToString("#,##0"), Game.Label("PanelVideoResult(Clone)/m_strNum"));
-		Assert.True(Find("PanelVideoResult(Clone)/m_obGold").activeSelf);
+		Assert.True(Game.Find("PanelVideoResult(Clone)/m_obGold", false).activeSelf);
 		Assert.NotNull(Game.Label("001/m_strRemainVideoTime"));
 		Assert.Empty(Host.Exceptions);
 	}
@@ -199,21 +171,21 @@ public class ShopTests : IDisposable
 	public void InAppRowsAskBillingWhichAnswersUnpaidAndNothingIsAdded()
 	{
 		OpenShop(5);
-		Assert.False(Find("m_btnQueryInventory").activeSelf);
+		Assert.False(Game.Find("m_btnQueryInventory", false).activeSelf);
 		for (int i = 0; i < 4; i++)
 		{
 			int asked = Prime31.GoogleIAB.Requests.Count;
 			Game.Tap((8 + i).ToString("D3") + "/m_btnDollar");
 			Host.Wait(0.5f);
 			Assert.Equal("purchaseProduct:" + Define._arrInAppProducts[i], Prime31.GoogleIAB.Requests[asked]);
-			Assert.False(Find("PanelLoading(Clone)").activeSelf);
+			Assert.False(Game.Find("PanelLoading(Clone)", false).activeSelf);
 			Assert.False(Define._isPause);
 			Assert.Equal("The purchase failed.", Game.Label("PanelMessageBox(Clone)/m_strContent"));
 			Game.Tap("PanelMessageBox(Clone)/m_btnCenterOK");
 		}
 		Assert.Equal(5, Define._stoneCount.Int);
 		Assert.Equal(0, Define._ispurchase);
-		Assert.False(Find("m_btnQueryInventory").activeSelf);
+		Assert.False(Game.Find("m_btnQueryInventory", false).activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -228,7 +200,7 @@ public class ShopTests : IDisposable
 		Assert.Equal(305, Define._stoneCount.Int);
 		Assert.Equal(1, Define._ispurchase);
 		Assert.False(Define._isPause);
-		Assert.False(Find("PanelLoading(Clone)").activeSelf);
+		Assert.False(Game.Find("PanelLoading(Clone)", false).activeSelf);
 		Assert.Equal("305", Game.Label("m_strStoneNum"));
 		Assert.Empty(Host.Exceptions);
 	}
@@ -236,7 +208,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void FullPageAdOnlyAfterFifteenMinutesForNonPayersWithBanners()
 	{
-		NewUser();
+		Game.NewUserInBattle();
 		FieldInfo runtime = typeof(UIPanelMain).GetField("m_timerRuntime", BindingFlags.NonPublic | BindingFlags.Instance);
 		UIPanelMain main = GameRuns.Instance.m_panelMain;
 		int before = AdMobManager.Requests.Count;

@@ -1,7 +1,5 @@
 // Stands in for EasyMotion2D's SpriteAnimation: plays a clip for its length (scaled by its state's speed), raising its events by SendMessage, then stops, loops or holds (ClampForever).
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 namespace EasyMotion2D
@@ -137,11 +135,8 @@ namespace EasyMotion2D
 			{
 				foreach (MonoBehaviour mb in t.gameObject.GetComponents<MonoBehaviour>())
 				{
-					for (Type type = mb.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
-					{
-						if (type.GetMethod(functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null)
-							return t.gameObject;
-					}
+					if (Host.Methods(mb.GetType(), functionName).Length > 0)
+						return t.gameObject;
 				}
 			}
 			return null;

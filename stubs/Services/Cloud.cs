@@ -15,18 +15,14 @@ namespace Trollpants.CloudOnce
 		public static CloudProvider Provider { get; } = new CloudProvider();
 		public static readonly List<string> Requests = new List<string>();
 
-		// The cloud save file; by default next to the PlayerPrefs file.
-		static string _storagePath;
+		// The cloud save file, next to the PlayerPrefs file.
 		public static string StoragePath
 		{
 			get
 			{
-				if (_storagePath != null)
-					return _storagePath;
 				string dir = string.IsNullOrEmpty(Host.PlayerPrefsPath) ? AppContext.BaseDirectory : Path.GetDirectoryName(Path.GetFullPath(Host.PlayerPrefsPath));
 				return Path.Combine(dir, "cloud.json");
 			}
-			set { _storagePath = value; }
 		}
 	}
 

@@ -8,13 +8,8 @@ namespace GoogleAnalyticsV3
 	{
 		public static readonly List<string> Requests = new List<string>();
 
-		public string category;
-		public string action;
-
 		public GAEvent(string category, string action)
 		{
-			this.category = category;
-			this.action = action;
 			Requests.Add(category + "/" + action);
 		}
 	}

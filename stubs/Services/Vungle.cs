@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 public class AdFinishedEventArgs : EventArgs
 {
-	public bool IsCompletedView;
-	public double TimeWatched;
 }
 
 public class Vungle
@@ -27,6 +25,6 @@ public class Vungle
 	{
 		Requests.Add("playAdWithOptions");
 		if (onAdFinishedEvent != null)
-			onAdFinishedEvent(new AdFinishedEventArgs { IsCompletedView = true, TimeWatched = 30 });
+			onAdFinishedEvent(new AdFinishedEventArgs());
 	}
 }

@@ -6,13 +6,11 @@ namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public partial class Texture : Object
 	{
 		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; }
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 	}
@@ -41,8 +39,6 @@ namespace UnityEngine
 		public Texture mainTexture { get; set; }
 		public void SetInt(string name, int value) { m_props[name] = value; }
 		public void SetFloat(string name, float value) { m_props[name] = value; }
-		public void SetColor(string name, Color value) { m_props[name] = value; }
-		public void SetTexture(string name, Texture value) { m_props[name] = value; }
 		public bool HasProperty(string name) { return true; }
 	}
 	public static class Graphics
@@ -76,8 +72,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_playing && !m_paused; } }
 		public void Play() { m_playing = clip != null; m_paused = false; m_time = 0; }
 		public void PlayDelayed(float delay) { Play(); m_time = -delay; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public void Stop() { m_playing = false; m_paused = false; m_time = 0; }
 		public void Pause() { m_paused = true; }
 		public void UnPause() { m_paused = false; }
@@ -141,8 +135,6 @@ namespace UnityEngine
 			if (s == null) { s = new AnimationState { name = newName }; m_states.Add(s); }
 			s.clip = clip; s.wrapMode = clip.wrapMode;
 		}
-		public void RemoveClip(string clipName) { AnimationState s = Find(clipName); if (s != null) m_states.Remove(s); }
-		public int GetClipCount() { return m_states.Count; }
 		public AnimationState this[string name] { get { return State(name); } }
 		AnimationState Find(string n) { foreach (AnimationState s in m_states) if (s.name == n) return s; return null; }
 		AnimationState State(string n)
@@ -162,11 +154,8 @@ namespace UnityEngine
 			st.time = 0; st.m_playing = true; st.m_fired = -1f;
 			return true;
 		}
-		public bool CrossFade(string animation) { return Play(animation); }
 		public void Stop() { foreach (AnimationState s in m_states) { s.m_playing = false; s.time = 0; } }
 		public void Stop(string name) { AnimationState s = Find(name); if (s != null) { s.m_playing = false; s.time = 0; } }
-		public void Rewind() { foreach (AnimationState s in m_states) s.time = 0; }
-		public void Sample() { }
 		internal override void EngineEnable() { if (playAutomatically && (m_clip != null || m_states.Count > 0)) Play(); }
 		internal override void EngineDisable() { Stop(); }
 		internal override void EngineCopy(Component src)
@@ -207,7 +196,6 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get { return m_playing; } }
 		public bool isStopped { get { return !m_playing; } }
-		public bool isPaused { get { return false; } }
 		public void Play() { m_playing = true; m_time = 0; }
 		public void Play(bool withChildren) { Play(); }
 		public void Stop() { m_playing = false; }
@@ -263,7 +251,6 @@ namespace UnityEngine
 			Vector3 c = transform.position; float h = orthographicSize * 2, w = h * aspect;
 			return new Vector3(c.x + (v.x - 0.5f) * w, c.y + (v.y - 0.5f) * h, c.z + v.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
 		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 		public Ray ScreenPointToRay(Vector3 pos)
@@ -277,7 +264,6 @@ namespace UnityEngine
 	{
 		bool m_colliderEnabled = true;
 		public bool enabled { get { return m_colliderEnabled; } set { m_colliderEnabled = value; } }
-		public bool isTrigger { get; set; }
 		internal override bool IsEnabled { get { return m_colliderEnabled; } }
 		internal virtual bool Contains(Vector3 p) { return false; }
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)

@@ -82,24 +82,9 @@ namespace UnityEngine
 			foreach (Component c in go.m_components) if (!c.m_destroyed && c is T) l.Add((T)(object)c);
 			foreach (Transform t in go.m_transform.m_children) Collect(t.m_gameObject, inactive, l);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				Component c = t.m_gameObject.GetComponent(typeof(T));
-				if (c != null) return (T)(object)c;
-			}
-			return default(T);
-		}
 
 		public void SendMessage(string methodName) { Host.Send(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Host.Send(this, methodName, value, true); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Host.Send(this, methodName, value, true); }
-		public void BroadcastMessage(string methodName, object value = null)
-		{
-			Host.Send(this, methodName, value, value != null);
-			foreach (Transform t in m_transform.m_children.ToArray()) t.m_gameObject.BroadcastMessage(methodName, value);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -111,7 +96,6 @@ namespace UnityEngine
 			foreach (GameObject go in Host.Objects(true)) if (go.m_tag == tag) return go;
 			return null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> l = new List<GameObject>();
@@ -119,6 +103,4 @@ namespace UnityEngine
 			return l.ToArray();
 		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static readonly List<Exception> Exceptions = new List<Exception>();	// exceptions thrown by scripts (logged, as Unity does)
 
-		internal static string _scene = "";
-		internal static double _levelStart;
 		static long _seq;
 		static readonly List<GameObject> _objects = new List<GameObject>();
 		static readonly List<Component> _comps = new List<Component>();
@@ -43,9 +41,9 @@ namespace UnityEngine
 			foreach (GameObject go in _objects) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
 			_objects.Clear(); _comps.Clear(); _routines.Clear(); _invokes.Clear(); _doomed.Clear(); _assets.Clear(); _keepNull.Clear();
 			OpenedUrls.Clear(); Exceptions.Clear();
-			_pendingScene = null; _pausePending = false; _resumeFrame = -1; _scene = ""; _levelStart = 0;
+			_pendingScene = null; _pausePending = false; _resumeFrame = -1;
 			Time._time = 0; Time._frame = 0; Time._dt = 1f / 30f;
-			Input._down = Input._held = Input._up = false; Input._pos = Vector3.zero;
+			Input._down = false; Input._pos = Vector3.zero;
 			Application.targetFrameRate = -1;
 			Random._rng = new System.Random(0);
 			PlayerPrefs.Load();
@@ -104,11 +102,10 @@ namespace UnityEngine
 		public static void Touch(Vector3 screenPos)
 		{
 			Input._pos = screenPos;
-			Input._down = Input._held = true; Input._up = false;
+			Input._down = true;
 			Step();
-			Input._down = Input._held = false; Input._up = true;
+			Input._down = false;
 			Step();
-			Input._up = false;
 		}
 		public static void Pause() { Broadcast("OnApplicationFocus", false, true); Broadcast("OnApplicationPause", true, true); }
 		public static void Resume() { Broadcast("OnApplicationPause", false, true); Broadcast("OnApplicationFocus", true, true); }
@@ -222,7 +219,7 @@ namespace UnityEngine
 
 		// ---- messages ----
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> _methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
-		static MethodInfo[] Methods(Type type, string name)
+		internal static MethodInfo[] Methods(Type type, string name)
 		{
 			Dictionary<string, MethodInfo[]> d;
 			if (!_methods.TryGetValue(type, out d)) _methods[type] = d = new Dictionary<string, MethodInfo[]>();
@@ -270,7 +267,7 @@ namespace UnityEngine
 		}
 		internal static void Send(GameObject go, string name, object value, bool hasArg)
 		{
-			if (IsGone(go) || !go.m_inScene || !go.activeInHierarchy) return;
+			if (Object.IsNull(go) || !go.m_inScene || !go.activeInHierarchy) return;
 			foreach (Component c in go.m_components.ToArray())
 				if (c is MonoBehaviour && !c.m_destroyed) Call(c, name, value, hasArg);
 		}
@@ -287,7 +284,6 @@ namespace UnityEngine
 				if (mb != null && mb.m_started && mb.m_enCalled && !mb.m_destroyed) Call(mb, name, null, false);
 			}
 		}
-		static bool IsGone(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 
 		// ---- coroutines ----
 		internal static Coroutine StartRoutine(MonoBehaviour mb, IEnumerator e, string method)
@@ -346,7 +342,6 @@ namespace UnityEngine
 			_invokes.Add(new Inv { mb = mb, name = name, at = Time._time + time, rate = rate });
 		}
 		internal static void CancelInvoke(MonoBehaviour mb, string name) { _invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name)); }
-		internal static bool IsInvoking(MonoBehaviour mb, string name) { return _invokes.Exists(i => i.mb == (object)mb && (name == null || i.name == name)); }
 		static void RunInvokes()
 		{
 			foreach (Inv i in _invokes.ToArray())
@@ -360,10 +355,10 @@ namespace UnityEngine
 		}
 
 		// ---- destroy ----
-		internal static void QueueDestroy(Object o, float t) { if (!IsGone(o)) _doomed.Add(new KeyValuePair<Object, double>(o, Time._time + t)); }
+		internal static void QueueDestroy(Object o, float t) { if (!Object.IsNull(o)) _doomed.Add(new KeyValuePair<Object, double>(o, Time._time + t)); }
 		internal static void DestroyNow(Object o)
 		{
-			if (IsGone(o)) return;
+			if (Object.IsNull(o)) return;
 			GameObject go = o as GameObject;
 			Component comp = o as Component;
 			if (comp is Transform) go = comp.m_gameObject;
@@ -387,7 +382,7 @@ namespace UnityEngine
 			else if (comp != null)
 			{
 				comp.m_destroyed = true;
-				if (comp.m_enCalled) { comp.m_enCalled = false; if (comp is MonoBehaviour) Call(comp, "OnDisable", null, false); else comp.EngineDisable(); }
+				Sync(comp);
 				if (comp is MonoBehaviour && comp.m_awoken) Call(comp, "OnDestroy", null, false);
 				comp.m_gameObject.m_components.Remove(comp);
 				Forget(comp);
@@ -410,8 +405,6 @@ namespace UnityEngine
 			if (!Scenes.TryGetValue(name, out builder)) { Debug.LogError("Scene '" + name + "' couldn't be loaded"); return; }
 			foreach (GameObject go in _objects.ToArray())
 				if (!go.m_destroyed && go.m_transform.m_parent == null && !go.m_dontDestroy) DestroyNow(go);
-			_scene = name;
-			_levelStart = Time._time;
 			Build(builder, true);
 			if (SceneLoaded != null) SceneLoaded(name);
 		}
@@ -466,7 +459,7 @@ namespace UnityEngine
 				_keepNull.TryGetValue(c, out keep);
 				foreach (FieldInfo f in RefFields(c.GetType()))
 				{
-					if (!IsGone(f.GetValue(c) as Object) || (keep != null && keep.Contains(f.Name))) continue;
+					if (!Object.IsNull(f.GetValue(c) as Object) || (keep != null && keep.Contains(f.Name))) continue;
 					GameObject child = new GameObject(f.Name);
 					Reparent(child.m_transform, c.transform);
 					Object val = child;
@@ -488,7 +481,7 @@ namespace UnityEngine
 		{
 			Object o;
 			Func<GameObject> pf;
-			if (!_assets.TryGetValue(path, out o) || IsGone(o))
+			if (!_assets.TryGetValue(path, out o) || Object.IsNull(o))
 			{
 				o = null;
 				if (Prefabs.TryGetValue(path, out pf))
@@ -521,7 +514,7 @@ namespace UnityEngine
 		// ---- Instantiate ----
 		internal static Object Clone(Object original)
 		{
-			if (IsGone(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original is Component ? ((Component)original).m_gameObject : null);
 			if (src == null) { Object a = original.CloneAsset(); a.name = original.name + "(Clone)"; return a; }
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		internal Object CloneAsset() { return (Object)MemberwiseClone(); }
-		public int GetInstanceID() { return GetHashCode(); }
 
 		public static void Destroy(Object obj) { Host.QueueDestroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Host.QueueDestroy(obj, t); }
@@ -56,9 +55,4 @@ namespace UnityEngine
 
 	public sealed class SerializeField : Attribute { }
 	public sealed class HideInInspector : Attribute { }
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string s) { } }
-	public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string s) { } }
 }

@@ -12,16 +12,8 @@ namespace UnityEngine
 		internal static double _time;
 		internal static int _frame;
 		internal static float _dt = 1f / 30f;
-		public static float time { get { return (float)_time; } }
-		public static float timeSinceLevelLoad { get { return (float)(_time - Host._levelStart); } }
-		public static float unscaledTime { get { return (float)_time; } }
-		public static float realtimeSinceStartup { get { return (float)_time; } }
 		public static float deltaTime { get { return _dt; } }
 		public static float smoothDeltaTime { get { return _dt; } }
-		public static float unscaledDeltaTime { get { return _dt; } }
-		public static float fixedDeltaTime { get { return _dt; } set { } }
-		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get { return _frame; } }
 	}
 
 	public static class PlayerPrefs
@@ -88,26 +80,18 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) { return Host.LoadResource(path, null); }
-		public static Object Load(string path, Type type) { return Host.LoadResource(path, type); }
 		public static T Load<T>(string path) where T : Object { return Host.LoadResource(path, typeof(T)) as T; }
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public static class Application
 	{
 		public static int targetFrameRate { get; set; } = -1;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static string loadedLevelName { get { return Host._scene; } }
 		public static string persistentDataPath { get { return Path.GetDirectoryName(Path.GetFullPath(Host.PlayerPrefsPath ?? "prefs.txt")); } }
-		public static string version { get { return "1.0"; } }
 		public static void LoadLevel(string name) { Host.LoadScene(name); }
 		public static void OpenURL(string url) { Host.OpenUrl(url); }
 		public static void Quit() { Host.Broadcast("OnApplicationQuit", null, false); }
@@ -115,11 +99,9 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		internal static int _width = 720, _height = 1280;
-		public static int width { get { return _width; } }
-		public static int height { get { return _height; } }
+		public static int width { get { return 720; } }
+		public static int height { get { return 1280; } }
 		public static int sleepTimeout { get; set; }
-		public static void SetResolution(int width, int height, bool fullscreen) { _width = width; _height = height; }
 	}
 	public static class SleepTimeout
 	{
@@ -127,20 +109,12 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
 	public static class Input
 	{
-		internal static bool _down, _held, _up;
+		internal static bool _down;
 		internal static Vector3 _pos;
 		public static Vector3 mousePosition { get { return _pos; } }
-		public static bool GetMouseButton(int button) { return button == 0 && _held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _down; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && _up; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled { get; set; }
 	}
 
 	public sealed class WWWForm
@@ -165,29 +139,15 @@ namespace UnityEngine
 		}
 		public string url { get; private set; }
 		public bool isDone { get { return Time._frame >= m_readyFrame; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public string text { get { return isDone && m_error == null ? m_text : ""; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
-		public Texture2D texture { get { return new Texture2D(2, 2); } }
 		public void LoadImageIntoTexture(Texture2D tex) { }
 		public void Dispose() { }
 	}
 
 	public static class Debug
 	{
-		public static bool Quiet = true;
-		public static void Log(object message) { if (!Quiet) Console.Error.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { if (!Quiet) Console.Error.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 }
 

@@ -80,29 +80,7 @@ namespace GameDefine
 		public void read_information()
 		{
 			_isPause = false;
-			ReadInt(KeyHead + "CA", ref _stage);
-			_coin.Long = ReadLong(KeyHead + "CB", _coin.Long);
-			ReadInt(KeyHead + "CC", ref _stoneCount);
-			ReadInt(KeyHead + "CD", ref _sealCount);
-			ReadInt(KeyHead + "CE", ref _evolutionLv);
-			ReadInt(KeyHead + "CF", ref _attackLv);
-			ReadInt(KeyHead + "CG", ref _healthLv);
-			ReadInt(KeyHead + "CH", ref _attSklLv);
-			_seoulCount.SetArray(ReadString(KeyHead + "CI"));
-			_abilityLv.SetArray(ReadString(KeyHead + "CJ"));
-			_armyLv.SetArray(ReadString(KeyHead + "CK"));
-			_armyslotbuy.SetArray(ReadString(KeyHead + "CL"));
-			_armyslotidnr.SetArray(ReadString(KeyHead + "CM"));
-			ReadInt(KeyHead + "CN", ref _invenCount);
-			ReadInt(KeyHead + "CO", ref _pendant);
-			ReadInt(KeyHead + "CP", ref _ring);
-			ReadInt(KeyHead + "CQ", ref _talent);
-			ReadInt(KeyHead + "CR", ref _questNumLv);
-			ReadInt(KeyHead + "CS", ref _itemIdleTimeLv);
-			ReadInt(KeyHead + "CT", ref _isReviewed);
-			ReadInt(KeyHead + "CU", ref _sealIncreaseLv);
-			_curHP.Long = ReadLong(KeyHead + "CV", _curHP.Long);
-			_ispurchase = (int)ReadLong(KeyHead + "CW", _ispurchase);
+			ReadOrWrite(false);
 
 			string inven = ReadString(KeyHead + "CX");
 			if (inven.Length > 0)
@@ -119,29 +97,7 @@ namespace GameDefine
 
 		public void save_information()
 		{
-			WriteString(KeyHead + "CA", _stage.Int.ToString());
-			WriteString(KeyHead + "CB", _coin.Long.ToString());
-			WriteString(KeyHead + "CC", _stoneCount.Int.ToString());
-			WriteString(KeyHead + "CD", _sealCount.Int.ToString());
-			WriteString(KeyHead + "CE", _evolutionLv.Int.ToString());
-			WriteString(KeyHead + "CF", _attackLv.Int.ToString());
-			WriteString(KeyHead + "CG", _healthLv.Int.ToString());
-			WriteString(KeyHead + "CH", _attSklLv.Int.ToString());
-			WriteString(KeyHead + "CI", _seoulCount.ToJsonString());
-			WriteString(KeyHead + "CJ", _abilityLv.ToJsonString());
-			WriteString(KeyHead + "CK", _armyLv.ToJsonString());
-			WriteString(KeyHead + "CL", _armyslotbuy.ToJsonString());
-			WriteString(KeyHead + "CM", _armyslotidnr.ToJsonString());
-			WriteString(KeyHead + "CN", _invenCount.Int.ToString());
-			WriteString(KeyHead + "CO", _pendant.Int.ToString());
-			WriteString(KeyHead + "CP", _ring.Int.ToString());
-			WriteString(KeyHead + "CQ", _talent.Int.ToString());
-			WriteString(KeyHead + "CR", _questNumLv.Int.ToString());
-			WriteString(KeyHead + "CS", _itemIdleTimeLv.Int.ToString());
-			WriteString(KeyHead + "CT", _isReviewed.Int.ToString());
-			WriteString(KeyHead + "CU", _sealIncreaseLv.Int.ToString());
-			WriteString(KeyHead + "CV", _curHP.Long.ToString());
-			WriteString(KeyHead + "CW", _ispurchase.ToString());
+			ReadOrWrite(true);
 
 			// An empty bag or quest list means not loaded yet: keep what is stored.
 			if (AccessoryManager.Instance.GetItems.Count > 0)
@@ -189,6 +145,53 @@ namespace GameDefine
 			_ispurchase = (int)ReadLong(KeyHead + "CW", _ispurchase);
 		}
 
+		// Every saved value under its key: read_information reads this list, save_information writes it.
+		static void ReadOrWrite(bool write)
+		{
+			Int(write, "CA", ref _stage);
+			Long(write, "CB", ref _coin);
+			Int(write, "CC", ref _stoneCount);
+			Int(write, "CD", ref _sealCount);
+			Int(write, "CE", ref _evolutionLv);
+			Int(write, "CF", ref _attackLv);
+			Int(write, "CG", ref _healthLv);
+			Int(write, "CH", ref _attSklLv);
+			IntArray(write, "CI", _seoulCount);
+			IntArray(write, "CJ", _abilityLv);
+			IntArray(write, "CK", _armyLv);
+			IntArray(write, "CL", _armyslotbuy);
+			IntArray(write, "CM", _armyslotidnr);
+			Int(write, "CN", ref _invenCount);
+			Int(write, "CO", ref _pendant);
+			Int(write, "CP", ref _ring);
+			Int(write, "CQ", ref _talent);
+			Int(write, "CR", ref _questNumLv);
+			Int(write, "CS", ref _itemIdleTimeLv);
+			Int(write, "CT", ref _isReviewed);
+			Int(write, "CU", ref _sealIncreaseLv);
+			Long(write, "CV", ref _curHP);
+			if (write) WriteString(KeyHead + "CW", _ispurchase.ToString());
+			else _ispurchase = (int)ReadLong(KeyHead + "CW", _ispurchase);
+		}
+
+		static void Int(bool write, string key, ref AntiHackInt value)
+		{
+			if (write) WriteString(KeyHead + key, value.Int.ToString());
+			else value.Int = (int)ReadLong(KeyHead + key, value.Int);
+		}
+
+		static void Long(bool write, string key, ref AntiHackLong value)
+		{
+			if (write) WriteString(KeyHead + key, value.Long.ToString());
+			else value.Long = ReadLong(KeyHead + key, value.Long);
+		}
+
+		static void IntArray(bool write, string key, AntiHackIntArray value)
+		{
+			if (write) WriteString(KeyHead + key, value.ToJsonString());
+			else value.SetArray(ReadString(KeyHead + key));
+		}
+
 		static string ReadString(string key)
 		{
 			return PlayerPrefs.HasKey(key) ? PushEncryptor.Decrypt(PlayerPrefs.GetString(key)) : "";
@@ -198,11 +201,6 @@ namespace GameDefine
 		{
 			long v;
 			return long.TryParse(ReadString(key), out v) ? v : defaultValue;
-		}
-
-		static void ReadInt(string key, ref AntiHackInt value)
-		{
-			value.Int = (int)ReadLong(key, value.Int);
 		}
 
 		static void WriteString(string key, string value)
