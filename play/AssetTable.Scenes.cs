@@ -32,7 +32,6 @@ public static partial class AssetTable
 		Set(scene, "m_btnNext", Obj("m_btnNext", ui));
 		Set(scene, "m_bgm", new AudioClip { name = bgm });
 		Set(scene, "m_fadeground", Add<UISprite>(Hidden(Obj("m_fadeground", ui))));
-		scene.m_audioClips = new AudioClip[0];
 	}
 
 	static void BuildGameRuns()
@@ -61,7 +60,6 @@ public static partial class AssetTable
 		for (int i = 0; i < 7; i++) runs.m_obItemSoul[i] = Prefab("Prefabs/ItemSoul" + i.ToString("D2"));
 		runs.m_obHitef = new GameObject[3];
 		for (int i = 0; i < 3; i++) runs.m_obHitef[i] = Prefab("Prefabs/Hitef" + i.ToString("D2"));
-		runs.m_obFatalef = new GameObject[0];
 		List<GameObject> quests = new List<GameObject>();
 		foreach (KeyValuePair<int, StaticData.iQuest> q in StaticData.QuestData.Instance.GetArrQuest)
 			if (q.Value.MainType == 1) quests.Add(Prefab("Prefabs/ItemQuest" + q.Key.ToString("D2")));
@@ -214,11 +212,6 @@ public static partial class AssetTable
 	{
 		UIPanelContentColleague c = Add<UIPanelContentColleague>(row);
 		Null(c, "m_btnSummon", "m_strSummonCost");
-		Set(c, "m_btnSlot", new GameObject[0]);
-		Set(c, "m_obSlotCost", new GameObject[0]);
-		Set(c, "m_sprSlotCost", new UISprite[0]);
-		Set(c, "m_texTeam", new UITexture[0]);
-		Set(c, "m_strTeamCost", new UILabel[0]);
 	}
 
 	// the Colleague tab's head: summon button and the four team slots

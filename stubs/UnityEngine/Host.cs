@@ -444,7 +444,7 @@ namespace UnityEngine
 					{
 						Type ft = f.FieldType;
 						if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false)) continue;
-						if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour))) continue;
+						if (!ft.IsArray && ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour))) continue;
 						l.Add(f);
 					}
 			return _refFields[type] = l.ToArray();
@@ -459,6 +459,11 @@ namespace UnityEngine
 				_keepNull.TryGetValue(c, out keep);
 				foreach (FieldInfo f in RefFields(c.GetType()))
 				{
+					if (f.FieldType.IsArray)
+					{
+						if (f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));	// serialized arrays are never null
+						continue;
+					}
 					if (!Object.IsNull(f.GetValue(c) as Object) || (keep != null && keep.Contains(f.Name))) continue;
 					GameObject child = new GameObject(f.Name);
 					Reparent(child.m_transform, c.transform);
