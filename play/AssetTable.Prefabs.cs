@@ -85,6 +85,7 @@ public static partial class AssetTable
 	static GameObject Player()
 	{
 		GameObject go = Obj("Player");
+		go.transform.localPosition = new Vector3(-475f, -550f, 0f);	// the start point GPlayer.Initialize uses
 		Add<GPlayer>(go).m_anim = PlayerBody(Obj("Content", go), 0).GetComponent<SpriteAnimation>();
 		return go;
 	}

@@ -94,7 +94,7 @@ public static partial class AssetTable
 			GameObject row = Hidden(Obj("Row", lo));
 			Set(ml, "m_obListChild", row);
 			if (i == 0) QuestRow(row);
-			else if (i == 2) Add<UIPanelContentAbility>(row);
+			else if (i == 2) AbilityRow(row);
 			else if (i == 3) { ColleagueRow(row); Set(ml, "m_teamEditor", TeamEditor(lo)); }
 			else ShopRow(row);
 		}
@@ -170,6 +170,17 @@ public static partial class AssetTable
 		GameObject done = Obj("m_btnComplete", row);
 		Set(q, "m_btnComplete", done);
 		Set(q, "m_strCompletePrize", Label("m_strCompletePrize", done));
+	}
+
+	// the seal cost, its icon and the upgrade point stand on the upgrade button (hidden on the Rebirth row)
+	static void AbilityRow(GameObject row)
+	{
+		UIPanelContentAbility a = Add<UIPanelContentAbility>(row);
+		GameObject up = Obj("m_btnUpgrade", row);
+		Set(a, "m_btnUpgrade", up);
+		Set(a, "m_strSealNum", Label("m_strSealNum", up));
+		Set(a, "m_obIcon", Obj("m_obIcon", up));
+		Set(a, "m_strUpgradePoint", Label("m_strUpgradePoint", up));
 	}
 
 	// cost labels on their buttons; the remaining-time labels shown by the script

@@ -9,7 +9,7 @@ using UnityEngine;
 public static class Program
 {
 	static Action<string> _out = Console.WriteLine;
-	static int _urls, _requests;
+	static int _urls, _requests, _events;
 	static readonly Dictionary<string, double> _progress = new Dictionary<string, double>();
 
 	public static int Main(string[] args)
@@ -38,8 +38,9 @@ public static class Program
 		Host.SceneLoaded += OnSceneLoaded;
 		AssetTable.Register();
 		Host.Reset();
-		_urls = 0; _requests = Trollpants.CloudOnce.Cloud.Requests.Count; _progress.Clear();
+		_urls = 0; _requests = Trollpants.CloudOnce.Cloud.Requests.Count; _events = GoogleAnalyticsV3.GoogleAnalytics.Events.Count; _progress.Clear();
 		Host.LoadScene("GameLogo");
+		foreach (KeyValuePair<string, double> kv in Trollpants.CloudOnce.Cloud.Provider.Achievements.Progress) _progress[kv.Key] = kv.Value;	// held from before
 	}
 
 	static void OnSceneLoaded(string name) { _out("scene: " + name); }
@@ -69,11 +70,12 @@ public static class Program
 		return true;
 	}
 
-	/// <summary> What the stand-ins recorded since the last command: addresses opened, service requests, achievement progress </summary>
+	/// <summary> What the stand-ins recorded since the last command: addresses opened, service requests, analytics events, achievement progress </summary>
 	static void Recorded()
 	{
 		for (; _urls < Host.OpenedUrls.Count; _urls++) _out("url: " + Host.OpenedUrls[_urls]);
 		for (; _requests < Trollpants.CloudOnce.Cloud.Requests.Count; _requests++) _out("cloud: " + Trollpants.CloudOnce.Cloud.Requests[_requests]);
+		for (; _events < GoogleAnalyticsV3.GoogleAnalytics.Events.Count; _events++) _out("analytics: " + GoogleAnalyticsV3.GoogleAnalytics.Events[_events]);
 		foreach (KeyValuePair<string, double> kv in Trollpants.CloudOnce.Cloud.Provider.Achievements.Progress)
 		{
 			double old;

@@ -107,6 +107,26 @@ public class ColleagueTests
 	}
 
 	[Fact]
+	public void SavedTeamMemberFightsBehindThePlayerFromTheFirstFloorAfterARelaunch()
+	{
+		OnColleagueTab(4);
+		Employ(4);
+		Game.Restart();
+		GColleague c = Member(4);
+		int floor = Define._stage.Int;
+		bool shot = false;
+		for (int i = 0; i < 900 && !shot; i++)
+		{
+			Host.Step();
+			shot = Host.Objects(true).Any(g => g.GetComponent<GBullet>() != null);
+			Assert.True(c.transform.localPosition.x < GPlayer.Instance.GetPosition().x);
+		}
+		Assert.True(shot);
+		Assert.Equal(floor, Define._stage.Int);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void SlotsThreeAndFourAreBoughtForStonesAfterConfirmation()
 	{
 		OnColleagueTab();
@@ -195,6 +215,24 @@ public class ColleagueTests
 		Host.Step();
 		Assert.False(SkillManager.Instance.isRunSkill(eBuffType.Critical_Damage));	// keep 10 s: over
 		Assert.InRange(Timer(SkillManager.Instance.ToJsonStringCooltime(), 11), 28.5f, 29.1f);	// cool 60 s - 1 - 30
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void RunningTimersCountTheTimeAwayAfterARelaunch()
+	{
+		OnColleagueTab(11);
+		Employ(11);
+		UntilBattle();
+		Game.Tap("Skill0/m_btnSkill");
+		Host.Wait(1f);
+		Host.Pause();
+		Program.Quit();
+		PlayerPrefs.SetString("CggI_tXHmwoQAhBI", DateTime.Now.AddSeconds(-30).ToBinary().ToString());
+		Game.Start(false);
+		Host.Wait(5f);
+		Assert.False(SkillManager.Instance.isRunSkill(eBuffType.Critical_Damage));	// keep 10 s: over
+		Assert.InRange(Timer(SkillManager.Instance.ToJsonStringCooltime(), 11), 27f, 29.1f);	// cool 60 s - 1 - 30, then the time in GameRuns
 		Assert.Empty(Host.Exceptions);
 	}
 

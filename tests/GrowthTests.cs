@@ -193,19 +193,20 @@ public class GrowthTests
 		Game.NewUserInBattle();
 		Define._sealCount.Int = 300;
 		Game.Open("TabAbility");
-		Assert.Equal("x 3", Game.Label("008/m_strSealNum"));	// base 3, +2 a level after the first
+		Assert.Equal("x 3", Game.Label("008/m_btnUpgrade/m_strSealNum"));	// base 3, +2 a level after the first
+		Assert.Null(Game.Label("000/m_btnUpgrade/m_strSealNum"));	// Rebirth: no seal cost
 		int[] need = { 3, 3, 5, 7 };
 		for (int lv = 0; lv < 3; lv++)
 		{
 			int seals = Define._sealCount.Int;
 			Game.Tap("008/m_btnUpgrade");
 			Assert.Equal(seals - need[lv], Define._sealCount.Int);
-			Assert.Equal("x " + need[lv + 1], Game.Label("008/m_strSealNum"));
+			Assert.Equal("x " + need[lv + 1], Game.Label("008/m_btnUpgrade/m_strSealNum"));
 		}
 		for (int lv = 0; lv < 20; lv++)
 			Game.Tap("001/m_btnUpgrade");				// base 1, +1 a level, at most 20 levels
 		Assert.Equal(300 - 11 - 191, Define._sealCount.Int);
-		Assert.Equal("MAX", Game.Label("001/m_strUpgradePoint"));
+		Assert.Equal("MAX", Game.Label("001/m_btnUpgrade/m_strUpgradePoint"));
 		Host.Tap("001/m_btnUpgrade");
 		Assert.Equal(20, Define._abilityLv.At(1));
 		Assert.Equal(98, Define._sealCount.Int);

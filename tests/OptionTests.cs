@@ -5,11 +5,19 @@ using Xunit;
 
 public class OptionTests
 {
-	// a player new to the service too (the stand-in keeps the progress for the whole process)
+	// a player new to the service too (the stand-in keeps the progress in a file beside the save)
 	static void NewPlayerInBattle()
 	{
-		Cloud.Provider.Achievements.Progress.Clear();
+		System.IO.File.Delete(Cloud.AchievementsPath);
 		Game.NewUserInBattle();
+	}
+
+	// a blow kills the player once he is in battle (again, after a death)
+	static void Die()
+	{
+		Assert.True(Game.WaitFor(() => GPlayer.Instance.currentState == GPlayer.ePleyType.Battle && GPlayer.Instance.healthPoint > 0, 30f));
+		for (int i = 0; i < 60 && GPlayer.Instance.healthPoint > 0; i++)
+			GPlayer.Instance.SetDamage(GPlayer.Instance.healthPoint);
 	}
 
 	static double Progress(string id)
@@ -154,15 +162,24 @@ public class OptionTests
 		Assert.Equal(100, Progress("colleagues2tocollect"));
 		Assert.Equal(40, Progress("colleagues5tocollect"));
 
-		for (int i = 0; i < 60 && GPlayer.Instance.healthPoint > 0; i++)
-		{
-			GPlayer.Instance.healthPoint = 1;
-			Host.Wait(0.5f);
-		}
+		Die();
 		Assert.Equal(100, Progress("Dieonetime"));
 		Assert.Equal(20, Progress("Diefivetimes"));
 		Host.Wait(10f);
 		Assert.Equal(0f, UIEventListener._OnClickEnabledTime);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AchievementProgressGoesOnAfterARelaunch()
+	{
+		NewPlayerInBattle();
+		Die();
+		Die();
+		Assert.Equal(40, Progress("Diefivetimes"));
+		Game.Restart();
+		Die();
+		Assert.Equal(60, Progress("Diefivetimes"), 3);
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -7,8 +7,10 @@ public class StartTests
 	public void NewUserGoesThroughThePrologueIntoBattleAndLaterStartsStraightInBattle()
 	{
 		AdMobManager.Requests.Clear();
+		GoogleAnalyticsV3.GoogleAnalytics.Events.Clear();
 		Game.NewUserInBattle();
 		Assert.Contains("initializeAdMob", AdMobManager.Requests);	// the resource check's answer was read
+		Assert.Equal(new[] { "GAME_ACTION/GameLogo" }, GoogleAnalyticsV3.GoogleAnalytics.Events.ToArray());
 		Assert.Equal(new[] { "scene: GameLogo", "scene: GamePrologue", "scene: GameRuns" }, Game.Output.ToArray());
 		Assert.Equal("1F", Game.Label("m_strFloor"));
 		Assert.NotNull(Game.Label("m_strEnemyName"));

@@ -1,5 +1,5 @@
 // Stands in for CloudOnce 1.x (Trollpants.CloudOnce: Cloud.Provider and its providers): a local player, always signed in;
-// achievements and leaderboards kept in memory; cloud variables saved to and loaded from a local file.
+// achievement progress kept in a local file, leaderboards in memory; cloud variables saved to and loaded from a local file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,14 +15,14 @@ namespace Trollpants.CloudOnce
 		public static CloudProvider Provider { get; } = new CloudProvider();
 		public static readonly List<string> Requests = new List<string>();
 
-		// The cloud save file, next to the PlayerPrefs file.
-		public static string StoragePath
+		// The cloud save and the achievement progress, in files next to the PlayerPrefs file.
+		public static string StoragePath { get { return Beside("cloud.json"); } }
+		public static string AchievementsPath { get { return Beside("achievements.json"); } }
+
+		static string Beside(string file)
 		{
-			get
-			{
-				string dir = string.IsNullOrEmpty(Host.PlayerPrefsPath) ? AppContext.BaseDirectory : Path.GetDirectoryName(Path.GetFullPath(Host.PlayerPrefsPath));
-				return Path.Combine(dir, "cloud.json");
-			}
+			string dir = string.IsNullOrEmpty(Host.PlayerPrefsPath) ? AppContext.BaseDirectory : Path.GetDirectoryName(Path.GetFullPath(Host.PlayerPrefsPath));
+			return Path.Combine(dir, file);
 		}
 	}
 
@@ -41,6 +41,7 @@ namespace Trollpants.CloudOnce
 		public void Initialize(bool activateCloudSave)
 		{
 			Cloud.Requests.Add("Initialize");
+			Achievements.Load();
 			if (OnInitializeComplete != null)
 				OnInitializeComplete();
 			if (OnSignedIn != null)
@@ -63,7 +64,19 @@ namespace Trollpants.CloudOnce
 		{
 			double old;
 			if (!Progress.TryGetValue(id, out old) || progress > old)
+			{
 				Progress[id] = progress;
+				File.WriteAllText(Cloud.AchievementsPath, JsonSerializer.Serialize(Progress));
+			}
+		}
+
+		// the player's progress as the service keeps it, read at sign-in
+		internal void Load()
+		{
+			Progress.Clear();
+			if (File.Exists(Cloud.AchievementsPath))
+				foreach (KeyValuePair<string, double> kv in JsonSerializer.Deserialize<Dictionary<string, double>>(File.ReadAllText(Cloud.AchievementsPath)))
+					Progress[kv.Key] = kv.Value;
 		}
 
 		public void ShowOverlay()

@@ -1,4 +1,5 @@
-// Stands in for the Google Analytics wrapper's GAEvent: making an event records its category and action.
+// Stands in for the Google Analytics wrapper: GAEvent holds a category and an action; GoogleAnalytics records each
+// event it is sent as "CATEGORY/ACTION".
 using System;
 using System.Collections.Generic;
 
@@ -6,11 +7,23 @@ namespace GoogleAnalyticsV3
 {
 	public class GAEvent
 	{
-		public static readonly List<string> Requests = new List<string>();
+		public string Category { get; private set; }
+		public string Action { get; private set; }
 
 		public GAEvent(string category, string action)
 		{
-			Requests.Add(category + "/" + action);
+			Category = category;
+			Action = action;
+		}
+	}
+
+	public static class GoogleAnalytics
+	{
+		public static readonly List<string> Events = new List<string>();
+
+		public static void LogEvent(GAEvent ev)
+		{
+			Events.Add(ev.Category + "/" + ev.Action);
 		}
 	}
 }

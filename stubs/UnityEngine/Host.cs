@@ -201,7 +201,7 @@ namespace UnityEngine
 			if (Live(c) && !c.m_awoken)
 			{
 				c.m_awoken = true;
-				if (mb != null) Call(mb, "Awake", null, false);
+				if (mb != null) { Call(mb, "Awake", null, false); Call(mb, "OnApplicationPause", false, true); }	// as Unity does when an object starts
 			}
 			bool live = Live(c) && c.m_awoken, en = live && c.IsEnabled;
 			if (en && !c.m_enCalled)

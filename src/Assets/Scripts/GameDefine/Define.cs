@@ -308,6 +308,7 @@ namespace GameDefine
 
 		public void SendGoogleAnalytics(GAEvent ev)
 		{
+			GoogleAnalytics.LogEvent(ev);
 		}
 
 		public bool GetImageFromLocal(string url, out Texture2D tex)

@@ -225,7 +225,7 @@ public class AchievementManager : MonoBehaviour {
 
 	int GetProgress(iAchievement db, float progress) {
 		int result = db.current;
-		result = (int)(db.point * (progress * 0.01f));
+		result = Mathf.RoundToInt(db.point * (progress * 0.01f));
 
 		return result;
 	}
