@@ -201,8 +201,8 @@ public class ColleagueTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	[Fact]
-	public void RunningTimersCountTheTimeAwayWhenResumed()
+	// Minotaurus' skill run for a second, then the app left 30 s ago
+	static void LeaveWithASkillRunning()
 	{
 		OnColleagueTab(11);
 		Employ(11);
@@ -211,6 +211,12 @@ public class ColleagueTests
 		Host.Wait(1f);
 		Host.Pause();
 		PlayerPrefs.SetString("CggI_tXHmwoQAhBI", DateTime.Now.AddSeconds(-30).ToBinary().ToString());
+	}
+
+	[Fact]
+	public void RunningTimersCountTheTimeAwayWhenResumed()
+	{
+		LeaveWithASkillRunning();
 		Host.Resume();
 		Host.Step();
 		Assert.False(SkillManager.Instance.isRunSkill(eBuffType.Critical_Damage));	// keep 10 s: over
@@ -221,16 +227,8 @@ public class ColleagueTests
 	[Fact]
 	public void RunningTimersCountTheTimeAwayAfterARelaunch()
 	{
-		OnColleagueTab(11);
-		Employ(11);
-		UntilBattle();
-		Game.Tap("Skill0/m_btnSkill");
-		Host.Wait(1f);
-		Host.Pause();
-		Program.Quit();
-		PlayerPrefs.SetString("CggI_tXHmwoQAhBI", DateTime.Now.AddSeconds(-30).ToBinary().ToString());
-		Game.Start(false);
-		Host.Wait(5f);
+		LeaveWithASkillRunning();
+		Game.Restart();
 		Assert.False(SkillManager.Instance.isRunSkill(eBuffType.Critical_Damage));	// keep 10 s: over
 		Assert.InRange(Timer(SkillManager.Instance.ToJsonStringCooltime(), 11), 27f, 29.1f);	// cool 60 s - 1 - 30, then the time in GameRuns
 		Assert.Empty(Host.Exceptions);
