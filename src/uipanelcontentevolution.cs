@@ -295,7 +295,7 @@ public class UIPanelContentEvolution : MonoBehaviour
 
         for (int i = curLv; i < curLv + maxNum; ++i)
         {
-            if (i > 999)
+            if (i >= 999)
                 break;
 
             long check = GetUpgradeCostFromLv(i);

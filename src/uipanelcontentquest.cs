@@ -86,7 +86,7 @@ public class UIPanelContentQuest : MonoBehaviour
         {
             float add = GPlayer.Instance.GetLastQuestRewardGoldIncrease();
             int reward = m_data.RewardNum.Int;
-            if (add > 0)
+            if (add > 0 && m_data.RewardType == 0)
             {
                 reward += (int)(reward * add);
             }

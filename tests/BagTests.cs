@@ -147,6 +147,7 @@ public class BagTests
 		{
 			Game.Tap("m_btnGacha" + i);
 			Host.Wait(1f);
+			Assert.Equal(i, (GameRuns.Instance.GetPanel(GameRuns.ePanelType.Accessory) as UIPanelAccessory).Selected);
 			AccessoryManager.iAccessory item = Bag.GetItem(i);
 			Assert.InRange(item.grade.Int, low[i], high[i]);
 			Assert.Equal(item.grade.Int.ToString(), Game.Label("PanelAccessoryMixResult(Clone)/m_strGrade"));
@@ -176,6 +177,9 @@ public class BagTests
 		Game.Tap("m_btnMix");
 		foreach (string row in new[] { "0002", "0005", "0007" }) Assert.Null(Game.Find(row));	// a ring, grade 2, equipped
 		foreach (string row in new[] { "0000", "0001", "0003", "0004" }) Game.Tap(row);
+		Assert.False(Host.Tap("m_btnMixOK"));
+		Game.Tap("0006");
+		Game.Tap("PanelAccessoryMix(Clone)/Slot4");	// 0006 taken out again
 		Assert.False(Host.Tap("m_btnMixOK"));
 		Game.Tap("0006");
 		Game.Tap("m_btnMixOK");

@@ -135,6 +135,7 @@ public class OptionTests
 		Game.Tap("Content01");
 		Game.Tap("Content00");
 		Assert.Equal(new[] { "market://details?id=com.example.dungeontapper", "market://details?id=com.example.lastchanceclicker" }, Host.OpenedUrls.ToArray());
+		Assert.False(System.IO.Directory.Exists(System.IO.Path.Combine(Application.persistentDataPath, "MoreGame")));	// the images failed to load: nothing kept
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -194,20 +195,25 @@ public class OptionTests
 		Game.Tap("m_btnCenterOK");
 		Game.Tap("m_btnExit");
 		string[] saved = { Game.Label("m_strFloor"), Game.Label("m_strGameMoney"), Game.Label("m_strProgress") };
-		Host.Wait(30f);
-		Define._stoneCount.Int = 777;
-		Assert.NotEqual(saved[1], Game.Label("m_strGameMoney"));
+		Assert.Equal("Storage.Save", Cloud.Requests[^1]);
+		foreach (bool relaunch in new[] { false, true })	// after a relaunch the values come only with the service's answer
+		{
+			Host.Wait(30f);
+			if (relaunch) Game.Restart();
+			Define._stoneCount.Int = 777;
+			Assert.NotEqual(saved[1], Game.Label("m_strGameMoney"));
 
-		Game.Open("m_btnOption");
-		Game.Tap("m_btnCloudLoad");
-		Assert.Equal("Game data loaded from the cloud.", Game.Label("m_strContent"));
-		Game.Tap("m_btnCenterOK");
-		Host.Wait(2f);
-		Assert.Equal("scene: GameRuns", Game.Output[Game.Output.Count - 1]);
-		Assert.Equal(saved, new[] { Game.Label("m_strFloor"), Game.Label("m_strGameMoney"), Game.Label("m_strProgress") });
-		Assert.NotEqual(777, Define._stoneCount.Int);
-		Assert.Equal(new[] { "Storage.Save", "Storage.Load" }, Cloud.Requests.GetRange(Cloud.Requests.Count - 2, 2).ToArray());
-		Assert.Empty(Host.Exceptions);
+			Game.Open("m_btnOption");
+			Game.Tap("m_btnCloudLoad");
+			Assert.Equal("Storage.Load", Cloud.Requests[^1]);
+			Assert.Equal("Game data loaded from the cloud.", Game.Label("m_strContent"));
+			Game.Tap("m_btnCenterOK");
+			Host.Wait(2f);
+			Assert.Equal("scene: GameRuns", Game.Output[Game.Output.Count - 1]);
+			Assert.Equal(saved, new[] { Game.Label("m_strFloor"), Game.Label("m_strGameMoney"), Game.Label("m_strProgress") });
+			Assert.NotEqual(777, Define._stoneCount.Int);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 
 	[Fact]

@@ -155,6 +155,11 @@ public class ShopTests
 		OpenShop(0);
 		Game.Tap("000/m_btnFree");
 		Game.Tap("m_btnOK");
+		Age("CggI_tXHmwoQAhBF", 900);
+		Game.Open("TabQuest");
+		Game.Open("TabShop");
+		Assert.False(Host.Tap("000/m_btnFree"));
+		Assert.NotNull(Game.Label("000/m_strRemainVideoTime"));
 		Age("CggI_tXHmwoQAhBF", 1195);
 		Host.Wait(1.5f);
 		Assert.False(Host.Tap("000/m_btnFree"));

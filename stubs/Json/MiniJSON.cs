@@ -1,4 +1,4 @@
-// Stands in for MiniJSON: objects come back as Dictionary<string, object>, arrays as List<object>, whole numbers as int (long when larger), others as double.
+// Stands in for MiniJSON: objects come back as Dictionary<string, object>, arrays as List<object>, whole numbers as long, others as double.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,10 +42,7 @@ namespace MiniJSON
 				case JsonValueKind.String:
 					return e.GetString();
 				case JsonValueKind.Number:
-					int i;
 					long l;
-					if (e.TryGetInt32(out i))
-						return i;
 					if (e.TryGetInt64(out l))
 						return l;
 					return e.GetDouble();

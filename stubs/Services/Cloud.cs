@@ -1,5 +1,6 @@
 // Stands in for CloudOnce 1.x (Trollpants.CloudOnce: Cloud.Provider and its providers): a local player, always signed in;
-// achievement progress kept in a local file, leaderboards in memory; cloud variables saved to and loaded from a local file.
+// achievement progress kept in a local file, leaderboards in memory; cloud variables saved to and loaded from a local file
+// (a load completes on the next frame, as the service answers later).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -109,10 +110,15 @@ namespace Trollpants.CloudOnce
 			File.WriteAllText(Cloud.StoragePath, JsonSerializer.Serialize(data));
 		}
 
-		// Completes at once: the variables hold the saved values when Load returns.
+		// Completes on the next frame: the variables hold the saved values when OnCloudLoadComplete is raised.
 		public void Load()
 		{
 			Cloud.Requests.Add("Storage.Load");
+			Host.NextFrame(Loaded);
+		}
+
+		void Loaded()
+		{
 			if (File.Exists(Cloud.StoragePath))
 			{
 				Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Cloud.StoragePath));

@@ -24,6 +24,7 @@ namespace UnityEngine
 		static readonly List<Component> _comps = new List<Component>();
 		static readonly List<Coroutine> _routines = new List<Coroutine>();
 		static readonly List<Inv> _invokes = new List<Inv>();
+		static readonly List<Action> _nextFrame = new List<Action>();	// a service's answers, due at the start of the next frame
 		static readonly List<KeyValuePair<Object, double>> _doomed = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
 		static readonly Dictionary<Component, HashSet<string>> _keepNull = new Dictionary<Component, HashSet<string>>();
@@ -39,7 +40,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in _objects) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
-			_objects.Clear(); _comps.Clear(); _routines.Clear(); _invokes.Clear(); _doomed.Clear(); _assets.Clear(); _keepNull.Clear();
+			_objects.Clear(); _comps.Clear(); _routines.Clear(); _invokes.Clear(); _nextFrame.Clear(); _doomed.Clear(); _assets.Clear(); _keepNull.Clear();
 			OpenedUrls.Clear(); Exceptions.Clear();
 			_pendingScene = null; _pausePending = false; _resumeFrame = -1;
 			Time._time = 0; Time._frame = 0; Time._dt = 1f / 30f;
@@ -57,6 +58,7 @@ namespace UnityEngine
 				Time._dt = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
 				Time._frame++;
 				Time._time += Time._dt;
+				foreach (Action a in _nextFrame.ToArray()) { _nextFrame.Remove(a); a(); }
 				Component[] comps = _comps.ToArray();
 				foreach (Component c in comps)
 				{
@@ -342,6 +344,8 @@ namespace UnityEngine
 			_invokes.Add(new Inv { mb = mb, name = name, at = Time._time + time, rate = rate });
 		}
 		internal static void CancelInvoke(MonoBehaviour mb, string name) { _invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name)); }
+		internal static void NextFrame(Action a) { _nextFrame.Add(a); }
+		internal static bool IsInvoking(MonoBehaviour mb, string name) { return _invokes.Exists(i => i.mb == (object)mb && i.name == name); }
 		static void RunInvokes()
 		{
 			foreach (Inv i in _invokes.ToArray())

@@ -34,7 +34,7 @@ public class UIPanelAccessory : UIPanelBasic
         200,
         400,
         800,
-        160,
+        1600,
     };
 
     public int Selected
@@ -46,7 +46,7 @@ public class UIPanelAccessory : UIPanelBasic
         set
         {
             m_selected = value;
-            m_btnUnEquip.SetActive(true == (m_selected + 1 == GameDefine.Define._ring.Int ||
+            m_btnUnEquip.SetActive(m_selected > -1 && true == (m_selected + 1 == GameDefine.Define._ring.Int ||
                 m_selected + 1 == GameDefine.Define._pendant.Int));
             m_btnEquip.SetActive(!m_btnUnEquip.activeSelf);
         }
@@ -306,9 +306,11 @@ public class UIPanelAccessory : UIPanelBasic
 
         AccessoryManager.iAccessory ret = new AccessoryManager.iAccessory();
 
-        if (AccessoryManager.Instance.CreateItem(grade, isNeck, ref ret) > -1)
+        int index = AccessoryManager.Instance.CreateItem(grade, isNeck, ref ret);
+        if (index > -1)
         {
             // 새로운 아이템입니다.
+            Selected = index;
         }
 
         GameDefine.Define.Instance.save_information();
@@ -462,6 +464,7 @@ public class UIPanelAccessory : UIPanelBasic
             m_btnUnEquip.SetActive(false);
             m_btnEquip.SetActive(true);
             m_scrollView.GetCell(Selected).Restore();
+            GPlayer.Instance.UpdateMaxHealthPoint(true);
             GameDefine.Define.Instance.save_information();
             UIPanelMain._isNeedLabelUpdate = true;
         }

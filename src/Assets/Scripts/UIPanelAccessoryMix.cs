@@ -147,9 +147,10 @@ public class UIPanelAccessoryMix : UIPanelBasic
                     if (it.IndexPath == m_slotMaterial[i].Identity)
                     {
                         it.UnSelected();
-                        m_slotMaterial[i].Identity = 0;
+                        m_slotMaterial[i].Identity = -1;
                         m_slotMaterial[i].empty();
                         m_slotMaterial[i].gameObject.SetActive(false);
+                        GameDefine.Define.Instance.SetButtonEnable(m_btnMixOK, false);
                         break; 
                     }
                 }

@@ -63,7 +63,7 @@ public class UIScrollViewRecycle : MonoBehaviour
 		if (getProfileImage != null && cell.m_profile != null)
 		{
 			string path = getProfileImage(this, indexPath);
-			if (!string.IsNullOrEmpty(path)) cell.m_profile.mainTexture = Resources.Load(path) as Texture;
+			cell.m_profile.mainTexture = string.IsNullOrEmpty(path) ? null : Resources.Load(path) as Texture;
 		}
 
 		UIScrollViewRecycleContent content = new UIScrollViewRecycleContent();

@@ -17,7 +17,7 @@ public class UIShopBuff : MonoBehaviour {
 		m_type[2] = -1;
 	}
 
-	void Start () 
+	void OnEnable () 
 	{
 		InvokeRepeating( "InvokeUpdateBuff", 0.1f, 0.5f );
 	}

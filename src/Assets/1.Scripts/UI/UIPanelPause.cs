@@ -168,9 +168,14 @@ public class UIPanelPause : UIPanelBasic {
     }
 
     private void onClickCloudLoad(GameObject go) {
+        Cloud.Provider.OnCloudLoadComplete += OnCloudLoadComplete;
         Cloud.Provider.Storage.Load();
+    }
 
-        if( CloudVariables.CurrentHP == 0 )
+    private void OnCloudLoadComplete(bool success) {
+        Cloud.Provider.OnCloudLoadComplete -= OnCloudLoadComplete;
+
+        if( !success || CloudVariables.CurrentHP == 0 )
         {
             GameRuns.Instance.ShowOneButtonMessagebox(Localization.Get("OK"), Localization.Get("CloudLoadFail"));
             return;

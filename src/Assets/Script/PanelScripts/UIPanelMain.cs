@@ -685,10 +685,10 @@ public class UIPanelMain : MonoBehaviour
             Dictionary<string, object> datx = (Dictionary<string, object>)obj;
             GameDefine.iMission iwe;
             iwe = new GameDefine.iMission();
-            iwe.idnr = (int)datx["ID"];
-            iwe.isNew = (int)datx["IsNew"];
-            iwe.progress = (int)datx["ProgressValue"];
-            iwe.clearstage = (int)datx["ClearStage"];
+            iwe.idnr = System.Convert.ToInt32(datx["ID"]);
+            iwe.isNew = System.Convert.ToInt32(datx["IsNew"]);
+            iwe.progress = System.Convert.ToInt32(datx["ProgressValue"]);
+            iwe.clearstage = System.Convert.ToInt32(datx["ClearStage"]);
             m_arrCurrentQuest.Add(iwe);
         }
     }
@@ -751,7 +751,7 @@ public class UIPanelMain : MonoBehaviour
             idx = Mathf.Clamp(idx - 1, 0, m_arrCurrentQuest.Count - 1);
             if (idx > 0 && m_arrCurrentQuest.Count > 0)
             {
-                m_panelList[0].verticalScrollBar.value = idx * (1.0f / m_arrCurrentQuest.Count);
+                scrollSet = idx * (1.0f / m_arrCurrentQuest.Count);
             }
             m_panelList[0].verticalScrollBar.value = scrollSet;
         }

@@ -655,7 +655,7 @@ public class GPlayer : GClient
         buf_percent += AccessoryManager.Instance.GetItemBuffPoint(GameDefine.Define._pendant.Int, GameDefine.eBuffType.Health_Percent);
         buf_percent += AccessoryManager.Instance.GetItemBuffPoint(GameDefine.Define._ring.Int, GameDefine.eBuffType.Health_Percent);
 
-        param += Mathf.RoundToInt(param * ((float)buf_percent * 0.01f));
+        param += (long)((param * ((float)buf_percent * 0.01f)) + 0.5f);
         param += buf_point;
 
         return param;

@@ -43,9 +43,13 @@ public class UIPanelMoreGameContents : MonoBehaviour
 		{
 			WWW www = new WWW(url);
 			yield return www;
-			www.LoadImageIntoTexture((Texture2D)m_tex.mainTexture);
+			if( www.error == null )
+			{
+				www.LoadImageIntoTexture((Texture2D)m_tex.mainTexture);
 
-			GameDefine.Define.Instance.SaveImageToLocal(url, (Texture2D)m_tex.mainTexture);
+				GameDefine.Define.Instance.SaveImageToLocal(url, (Texture2D)m_tex.mainTexture);
+			}
+			www.Dispose();
 			yield break;
 		}
 	}

@@ -328,7 +328,7 @@ public class UIPanelContentShop : MonoBehaviour
                 long delta_time = long.Parse(PlayerPrefs.GetString(m_strKey[m_data.ID]));
                 TimeSpan delta  = GameDefine.Define.Instance.DeltaTime(delta_time,DateTime.Now.ToBinary());
 
-                if(delta.TotalSeconds < 600.0D)
+                if(delta.TotalSeconds < 1200.0D)
                 {
                     enable = false;
                 }

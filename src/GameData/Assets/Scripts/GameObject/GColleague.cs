@@ -301,7 +301,7 @@ public class GColleague : GClient
 			return;
 		}
 	
-		if( plr.currentState == GPlayer.ePleyType.Battle )
+		if( plr.currentState == GPlayer.ePleyType.Battle && !IsInvoking( "InvokeAttack" ) )
 		{	
 			Invoke( "InvokeAttack", Random.Range( 0.0f, 1.5f ) );
 		}

@@ -160,17 +160,18 @@ public class GEnemy : GClient
 			
 			if( UnityEngine.Random.Range( 0, 100 ) < hit )
 			{
+				long damage = attPoint;
 				// 딸꾹질 카지노 왕열공룡 , attack depression buff
 				if( SkillManager.Instance.isRunSkill( GameDefine.eBuffType.EnemyAttackDown ) )
 				{
 					float p = SkillManager.Instance.GetSkillBufPercent( GameDefine.eBuffType.EnemyAttackDown );
-					attPoint -= ( long )( attPoint * p );
+					damage -= ( long )( damage * p );
 				}
 				
 				// 슬립(스턴), 괴물쥐의 바라, 무적 체크, or 조건
 				if( SkillManager.Instance.isRunSkill( GameDefine.eBuffType.EnemySwoon ) ) return;
 				
-				GPlayer.Instance.SetDamage( attPoint );
+				GPlayer.Instance.SetDamage( damage );
 			}
 		}
 	}
