@@ -195,7 +195,6 @@ public class OptionTests
 		Game.Tap("m_btnCenterOK");
 		Game.Tap("m_btnExit");
 		string[] saved = { Game.Label("m_strFloor"), Game.Label("m_strGameMoney"), Game.Label("m_strProgress") };
-		Assert.Equal("Storage.Save", Cloud.Requests[^1]);
 		foreach (bool relaunch in new[] { false, true })	// after a relaunch the values come only with the service's answer
 		{
 			Host.Wait(30f);
@@ -205,13 +204,13 @@ public class OptionTests
 
 			Game.Open("m_btnOption");
 			Game.Tap("m_btnCloudLoad");
-			Assert.Equal("Storage.Load", Cloud.Requests[^1]);
 			Assert.Equal("Game data loaded from the cloud.", Game.Label("m_strContent"));
 			Game.Tap("m_btnCenterOK");
 			Host.Wait(2f);
 			Assert.Equal("scene: GameRuns", Game.Output[Game.Output.Count - 1]);
 			Assert.Equal(saved, new[] { Game.Label("m_strFloor"), Game.Label("m_strGameMoney"), Game.Label("m_strProgress") });
 			Assert.NotEqual(777, Define._stoneCount.Int);
+			Assert.Equal(new[] { relaunch ? "Initialize" : "Storage.Save", "Storage.Load" }, Cloud.Requests.GetRange(Cloud.Requests.Count - 2, 2).ToArray());
 			Assert.Empty(Host.Exceptions);
 		}
 	}
