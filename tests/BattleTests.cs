@@ -1,4 +1,4 @@
-// The battle loop (J05-J08, J32): fighting and regeneration, drops and pickup, floors and bosses up to the ending, death;
+// The battle loop: fighting and regeneration, drops and pickup, floors and bosses up to the ending, death;
 // then the rules they rest on (coin value by floor, boss floors, drop counts).
 using System.Collections.Generic;
 using UnityEngine;

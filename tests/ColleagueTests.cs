@@ -4,7 +4,7 @@ using GameDefine;
 using UnityEngine;
 using Xunit;
 
-// Colleagues (J14-J17), the team and the skills (J18), driven from the Colleague tab and the skill buttons
+// Colleagues, the team and the skills, driven from the Colleague tab and the skill buttons
 public class ColleagueTests
 {
 	// a new user in battle who owns these colleagues (level 1), on the Colleague tab

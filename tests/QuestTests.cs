@@ -1,4 +1,4 @@
-// Quests (J19): the main quest chain, the offer every second floor, the rows' buttons, progress, rewards, reset and save.
+// Quests: the main quest chain, the offer every second floor, the rows' buttons, progress, rewards, reset and save.
 using System.Collections.Generic;
 using System.Linq;
 using GameDefine;

@@ -1,4 +1,4 @@
-// The shop (jobs J20-J23): stone purchases, video rewards, in-app stones (billing answers unpaid) and full-page ads.
+// The shop: stone purchases, video rewards, in-app stones (billing answers unpaid) and full-page ads.
 using System;
 using System.Reflection;
 using GameDefine;
