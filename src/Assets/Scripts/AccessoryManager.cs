@@ -131,28 +131,28 @@ public class AccessoryManager : MonoBehaviour {
 
 			int nGrade = grade.Int;
 			if(nGrade > 1){
-				int nCntA = 0;
-				int nCntB = 0;
-				int nCntC = 0;
+				int nCntAttack = 0;
+				int nCntHealth = 0;
+				int nCntCritical = 0;
 				for(int i=0; i<nGrade; i++) {
 					GameDefine.eBuffType bufType = (GameDefine.eBuffType)buff[i];
 					if(bufType == GameDefine.eBuffType.Attack_Point 
 						|| bufType == GameDefine.eBuffType.Attack_Percent){
-						nCntA++;
+						nCntAttack++;
 					}else if(bufType == GameDefine.eBuffType.Health_Point
 						|| bufType == GameDefine.eBuffType.Health_Percent) {
-						nCntB++;
+						nCntHealth++;
 					}else if(bufType == GameDefine.eBuffType.Critical_Percent 
 						|| bufType == GameDefine.eBuffType.Critical_Damage){
-						nCntC++;
+						nCntCritical++;
 					}
 				}
 				
-				if(nCntA >= 2){
+				if(nCntAttack >= 2){
 					itemID = isNeck ? 35 : 22;
-				}else if(nCntB >= 2){
+				}else if(nCntHealth >= 2){
 					itemID = isNeck ? 37 : 24;
-				}else if(nCntC >= 2){
+				}else if(nCntCritical >= 2){
 					itemID = isNeck ? 36 : 23;
 				}
 			}
@@ -359,8 +359,8 @@ public class AccessoryManager : MonoBehaviour {
 		List<iAccessory> arrTemp = new List<iAccessory>();
 		
 		for(int i=0; i<m_arrItems.Count; i++){
-			iAccessory aa = new iAccessory();
-			arrTemp.Add(aa);
+			iAccessory emptyItem = new iAccessory();
+			arrTemp.Add(emptyItem);
 		}
 
 		int nIndex = 0;
@@ -413,7 +413,7 @@ public class AccessoryManager : MonoBehaviour {
 	public int	GetBagExtendCost() {
 		int addBagSlotCount = GameDefine.Define._invenCount.Int - 15;
 		
-		int cost = ((int)(addBagSlotCount / 5) + 1) * 5 + 5;
+		int cost = ((addBagSlotCount / 5) + 1) * 5 + 5;
 		return cost;
 	}
 
@@ -432,8 +432,7 @@ public class AccessoryManager : MonoBehaviour {
 		root.Add("TotalCount", m_arrItems.Count);
 		root.Add("Data", accessoryList);
 
-		string strJson = MiniJSON.Json.Serialize(root);
-		return strJson;
+		return MiniJSON.Json.Serialize(root);
 	}
 
 	public void fromJsonString(string strJson) {

@@ -125,43 +125,43 @@ public class AchievementManager : MonoBehaviour {
 
 		if(idnr == null || !m_arrAchievement.ContainsKey(idnr))	return;
 
-		iAchievement database = m_arrAchievement[idnr];
-		while (database.complete > 0) {
-			if(database.child != null && m_arrAchievement.ContainsKey(database.child)) {
-				database = m_arrAchievement[database.child];
+		iAchievement entry = m_arrAchievement[idnr];
+		while (entry.complete > 0) {
+			if(entry.child != null && m_arrAchievement.ContainsKey(entry.child)) {
+				entry = m_arrAchievement[entry.child];
 			}
 
-			if(database.child == null || database.child.Length <= 1){
+			if(entry.child == null || entry.child.Length <= 1){
 				break;
 			}
 		}
 
-		if(database.complete == 0){
+		if(entry.complete == 0){
 			string strnextidnr = string.Empty;
 			int nextAddPoint = 0;
 			if(isSet == false){
-				database.current += addpoint;
+				entry.current += addpoint;
 			}else{
-				database.current = addpoint;
+				entry.current = addpoint;
 			}
-			if(database.current >= database.point) {
-				int nRemainPoint = database.current - database.point;
-				database.current = database.point;
-				database.complete = 1;
-				m_arrAchievement[database.idnr] = database;
+			if(entry.current >= entry.point) {
+				int nRemainPoint = entry.current - entry.point;
+				entry.current = entry.point;
+				entry.complete = 1;
+				m_arrAchievement[entry.idnr] = entry;
 
-				if(database.child != null && m_arrAchievement.ContainsKey(database.child)) {
-					strnextidnr = database.child;
-					nextAddPoint = nRemainPoint + database.point;
+				if(entry.child != null && m_arrAchievement.ContainsKey(entry.child)) {
+					strnextidnr = entry.child;
+					nextAddPoint = nRemainPoint + entry.point;
 				}
 			}else{
-				m_arrAchievement[database.idnr] = database;
+				m_arrAchievement[entry.idnr] = entry;
 			}
 
-			double progress = (float)database.current / (float)database.point * 100;
-			if(database.complete > 0)
+			double progress = (float)entry.current / entry.point * 100;
+			if(entry.complete > 0)
 				progress = 100;
-			Cloud.Provider.Achievements.IncrementAchievement(database.idnr, progress);
+			Cloud.Provider.Achievements.IncrementAchievement(entry.idnr, progress);
 
 			if(strnextidnr.Length > 2){
 				IncrementAchievement(strnextidnr, nextAddPoint);
@@ -214,19 +214,16 @@ public class AchievementManager : MonoBehaviour {
 		})
 		{
 			if(m_arrAchievement.ContainsKey(achiev.ID)){
-				iAchievement database = m_arrAchievement[achiev.ID];
-				database.current = GetProgress(database, (float)achiev.Progress);
-				database.complete = achiev.Progress >= 100 ? 1 : 0;
+				iAchievement entry = m_arrAchievement[achiev.ID];
+				entry.current = GetProgress(entry, (float)achiev.Progress);
+				entry.complete = achiev.Progress >= 100 ? 1 : 0;
 
-				m_arrAchievement[achiev.ID] = database;
+				m_arrAchievement[achiev.ID] = entry;
 			}
 		}
 	}
 
 	int GetProgress(iAchievement db, float progress) {
-		int result = db.current;
-		result = Mathf.RoundToInt(db.point * (progress * 0.01f));
-
-		return result;
+		return Mathf.RoundToInt(db.point * (progress * 0.01f));
 	}
 }

@@ -5,14 +5,14 @@ public class CommonDefine
 {
 	public static long CalculationEnemyHealthPoint(int stage)
 	{
-		double hp = 30.0 + 12.0 * stage + 0.6 * stage * (double)stage;
+		double hp = 30.0 + 12.0 * stage + 0.6 * stage * stage;
 		return (long)Math.Round(hp * BossFactor(stage, 5.0, 20.0));
 	}
 
 	public static long CalculationEnemyAttackPoint(GEnemy enemy)
 	{
 		int stage = GameDefine.Define._stage.Int;
-		double att = 5.0 + 1.5 * stage + 0.02 * stage * (double)stage;
+		double att = 5.0 + 1.5 * stage + 0.02 * stage * stage;
 		return (long)Math.Round(att * BossFactor(stage, 1.5, 3.0));
 	}
 

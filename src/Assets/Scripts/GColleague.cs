@@ -206,7 +206,7 @@ public class GColleague : GClient
 		Vector3 p = GPlayer.Instance.GetPosition();
 		Vector3 my = this.transform.localPosition;
 		my.x = p.x - m_distance;
-		my.y = -550.0f;
+		my.y = GameRuns.FLOOR;
 		this.transform.localPosition = my;
 	}
 	
@@ -226,8 +226,8 @@ public class GColleague : GClient
 				
 			case eActionType.Move :
 				Vector3 my = this.transform.localPosition;
-				float playerMovingInvokeFactor = ( plr.currentState == GPlayer.ePleyType.OutBattle ? 0.2f : 1.0f );
-				my.x += ( Time.smoothDeltaTime * 400.0f * 0.94f) * playerMovingInvokeFactor;
+				float moveSpeedFactor = ( plr.currentState == GPlayer.ePleyType.OutBattle ? 0.2f : 1.0f );
+				my.x += ( Time.smoothDeltaTime * 400.0f * 0.94f) * moveSpeedFactor;
 				if( Mathf.Abs( my.x - m_playerPositoin.x ) <= m_distance )
 				{
 					SetAnim( eActionType.Idle, "idle" );
@@ -253,7 +253,7 @@ public class GColleague : GClient
 	{
 		if( !InputHelper.IsPressed ) return;
 		
-		if( m_idnr == 1 )
+		if( m_idnr == (int)GameDefine.eArmyType.SkullWarrior )
 		{
 			if( m_currentanim != null && m_currentanim.Contains("attack") 
 				&& SkillManager.Instance.isRunSkill( GameDefine.eBuffType.TabAttack ) )
@@ -263,7 +263,7 @@ public class GColleague : GClient
 				onAttack();
 			}
 		}
-		else if( m_idnr == 14 
+		else if( m_idnr == (int)GameDefine.eArmyType.DevilMerchant 
 				 && SkillManager.Instance.isRunSkill( GameDefine.eBuffType.TabCoinDrop )
 			 	 && GPlayer.Instance.currentState == GPlayer.ePleyType.Battle 
 				 && GEnemy.Instance.healthPoint > 0 )
@@ -309,8 +309,7 @@ public class GColleague : GClient
 	
 	public string GetAnimString( string strName )
 	{
-		string s = string.Format( "Army{0:00}{1}", m_data.ID-1, strName );
-		return s;
+		return string.Format( "Army{0:00}{1}", m_data.ID-1, strName );
 	}
 	
 	protected void SetAnim( eActionType eType, string strName )
@@ -357,9 +356,9 @@ public class GColleague : GClient
 	public void RunSkill()
 	{
 		GPlayer plr = GPlayer.Instance;		
-		StaticData.iSkill e = StaticData.SkillData.Instance.GetArrSkill[m_idnr-1];
+		StaticData.iSkill skill = StaticData.SkillData.Instance.GetArrSkill[m_idnr-1];
 		int lv = GPlayer.Instance.GetLastColleagueLv( m_idnr );
-		GameDefine.eBuffType type = ( GameDefine.eBuffType )e.BuffType;
+		GameDefine.eBuffType type = ( GameDefine.eBuffType )skill.BuffType;
 		
 		// effect sound
 		if( type == GameDefine.eBuffType.TabAttack
@@ -400,7 +399,7 @@ public class GColleague : GClient
 					OnceAnimation fol = ef.GetComponent<OnceAnimation>();
 					if( fol != null ) fol.m_obFollowObject = plr.gameObject;
 					
-					float healpercent = ( e.NormalPoint + ( e.UpgradePoint * lv ) ) * 0.01f;
+					float healpercent = ( skill.NormalPoint + ( skill.UpgradePoint * lv ) ) * 0.01f;
 					long heal = plr.healthPoint 
 							  + ( long )( plr.maxHealthPoint * healpercent );
 					
@@ -462,9 +461,9 @@ public class GColleague : GClient
 
 	private void onAttackMeteoAnimation( string strName )
 	{
-		StaticData.iSkill e = StaticData.SkillData.Instance.GetArrSkill[m_idnr-1];
+		StaticData.iSkill skill = StaticData.SkillData.Instance.GetArrSkill[m_idnr-1];
 		int lv = GPlayer.Instance.GetLastColleagueLv( m_idnr );
-		float percent = ( e.NormalPoint + ( e.UpgradePoint * lv ) ) * 0.01f;
+		float percent = ( skill.NormalPoint + ( skill.UpgradePoint * lv ) ) * 0.01f;
 				
 		long dmg = ( long )( GPlayer.Instance.GetLastAttackPoint(false) * percent );
 		GEnemy.Instance.SetDamage( dmg, false );
@@ -484,7 +483,7 @@ public class GColleague : GClient
 		
 		Vector3 v = this.transform.localPosition;
 		
-		if( m_data.ID == 4 )	// dracula
+		if( m_data.ID == (int)GameDefine.eArmyType.Dracula )
 		{
 			v.x += 70.0f;
 			v.y += 53.0f;
@@ -504,7 +503,7 @@ public class GColleague : GClient
 	private void StartAttack(SpriteAnimationEvent e)
 	{
 		// skullcat is attack by touch only
-		if( m_idnr == 1
+		if( m_idnr == (int)GameDefine.eArmyType.SkullWarrior
 			&& SkillManager.Instance.isRunSkill( GameDefine.eBuffType.TabAttack ) ) return;
 		
 		onAttack();

@@ -70,7 +70,7 @@ public class GEnemy : GClient
 		m_renderer.color.a = 1.0f;
 		
 		Vector3 my = this.transform.localPosition;
-		my.y = -550.0f;
+		my.y = GameRuns.FLOOR;
 		this.transform.localPosition = my;
 		m_isDead = false;
 		
@@ -273,21 +273,21 @@ public class GEnemy : GClient
 
 		// Drop Item Count
 		int sti = GameDefine.Define._stage.Int + 1;
-		int ot = 0;
+		int dropCount = 0;
 		int type = 0;
 		if( ( sti ) % 100 == 0 )
 		{
-			ot = UnityEngine.Random.Range( drop.minCount[2], drop.maxCount[2] );
+			dropCount = UnityEngine.Random.Range( drop.minCount[2], drop.maxCount[2] );
 			type = 2;
 		}
 		else if( sti % 10 == 0 )
 		{
-			ot = UnityEngine.Random.Range( drop.minCount[1], drop.maxCount[1] );
+			dropCount = UnityEngine.Random.Range( drop.minCount[1], drop.maxCount[1] );
 			type = 1;
 		}
 		else
 		{
-			ot = UnityEngine.Random.Range( drop.minCount[0], drop.maxCount[0] );
+			dropCount = UnityEngine.Random.Range( drop.minCount[0], drop.maxCount[0] );
 			type = 0;
 		}
 
@@ -328,7 +328,7 @@ public class GEnemy : GClient
 		}
 	
 		// Drop Random	
-		for( int n = 0; n < ot; n++ )
+		for( int n = 0; n < dropCount; n++ )
 		{			
 			int rnd = UnityEngine.Random.Range( 0, items.Count );
 			int sel = items[rnd];

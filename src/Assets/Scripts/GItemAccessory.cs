@@ -54,14 +54,14 @@ public class GItemAccessory : GItemObject
 	{
 		int rnd = UnityEngine.Random.Range( 0, 100 );
 		
-		int gd = 1;
-		bool isRegion = ( rnd < 50 ? true : false );
-		if( rnd < 50 ) gd = 1;
-		else if( rnd < 90 ) gd = 2;
-		else gd = 3;				
+		int grade = 1;
+		bool isNeck = ( rnd < 50 ? true : false );
+		if( rnd < 50 ) grade = 1;
+		else if( rnd < 90 ) grade = 2;
+		else grade = 3;				
 		
 		AccessoryManager.iAccessory o = new AccessoryManager.iAccessory();
-		int index = AccessoryManager.Instance.CreateItem( gd, isRegion, ref o );		
+		int index = AccessoryManager.Instance.CreateItem( grade, isNeck, ref o );		
 		if( index > -1 ) GameRuns.Instance.m_panelMain.m_obAccessoryNotic.SetActive( true );
 	}
 	

@@ -104,7 +104,7 @@ public class GItemObject : GObject
 
         if (m_speedy > 3.0f)
         {
-            float height = -550.0f;
+            float height = GameRuns.FLOOR;
 
             if (MoveCoin(ref pos))
             {
@@ -122,15 +122,15 @@ public class GItemObject : GObject
         }
         else if (m_timerWait <= 0.0f)
         {
-            Vector3 result = m_tposition - pos;
-            result.z = 0.0f;
-            float before = result.magnitude;
-            result.Normalize();
-            pos += result * 2000.0f * Time.deltaTime;
-            result = m_tposition - pos;
-            result.z = 0.0f;
+            Vector3 toTarget = m_tposition - pos;
+            toTarget.z = 0.0f;
+            float distBefore = toTarget.magnitude;
+            toTarget.Normalize();
+            pos += toTarget * 2000.0f * Time.deltaTime;
+            toTarget = m_tposition - pos;
+            toTarget.z = 0.0f;
 
-            if (result.magnitude < 10.0f || before < result.magnitude)
+            if (toTarget.magnitude < 10.0f || distBefore < toTarget.magnitude)
             {
                 return true;
             }
@@ -159,26 +159,26 @@ public class GItemObject : GObject
     //! 移動
     private bool MoveCoin(ref Vector3 p)
     {
-        float height = -550.0f;
+        float height = GameRuns.FLOOR;
 
-        Vector3 p2 = p;
-        p2.x = p2.x - m_speedx * Time.deltaTime;
+        Vector3 next = p;
+        next.x = next.x - m_speedx * Time.deltaTime;
         //! スピード+加速度＊時間*時間
-        p2.y = p2.y
+        next.y = next.y
             + m_speedy * m_timer
             + 0.5f * m_accelerat * (m_timer * m_timer);
-        if (p2.x < 30.0f)
+        if (next.x < 30.0f)
         {
-            p2.x = 30.0f;
+            next.x = 30.0f;
         }
         //! 落ちる加速
         m_timer += Time.deltaTime * 8.0f;
-        if (p2.y <= height)
+        if (next.y <= height)
         {
             return true;
         }
 
-        p = p2;
+        p = next;
 
         return false;
     }

@@ -28,13 +28,13 @@ public class GItemSoul : GItemObject
 
             InitializeItemObject();
 
-            int type = 0;
+            int soulTypeCount = 0;
 
-            if (next.Soul1Type > 0) { type++; }
-            if (next.Soul2Type > 0) { type++; }
-            if (next.Soul3Type > 0) { type++; }
+            if (next.Soul1Type > 0) { soulTypeCount++; }
+            if (next.Soul2Type > 0) { soulTypeCount++; }
+            if (next.Soul3Type > 0) { soulTypeCount++; }
 
-            m_tposition = GPlayer.Instance.GetUIPosition(string.Format("SoulPosition{0}_{1}", type, m_index));
+            m_tposition = GPlayer.Instance.GetUIPosition(string.Format("SoulPosition{0}_{1}", soulTypeCount, m_index));
         }
     }
 
@@ -70,25 +70,25 @@ public class GItemSoul : GItemObject
         int ValueSoul2 = GameDefine.Define._seoulCount.At(1);
         int ValueSoul3 = GameDefine.Define._seoulCount.At(2);
 
-        int glayCount = 0;
+        int soulCostCount = 0;
 
         if (StaticData.EvolutionData.Instance.NextEvolution(ref m_nextEvolution) == true)
         {
-            if (m_nextEvolution.Soul1Cost > 0) { glayCount++; }
-            if (m_nextEvolution.Soul2Cost > 0) { glayCount++; }
-            if (m_nextEvolution.Soul3Cost > 0) { glayCount++; }
+            if (m_nextEvolution.Soul1Cost > 0) { soulCostCount++; }
+            if (m_nextEvolution.Soul2Cost > 0) { soulCostCount++; }
+            if (m_nextEvolution.Soul3Cost > 0) { soulCostCount++; }
 
             bool setnotic = false;
 
-            if (glayCount == 1)
+            if (soulCostCount == 1)
             {
                 if (ValueSoul1 >= m_nextEvolution.Soul1Cost) { setnotic = true; }
             }
-            else if (glayCount == 2)
+            else if (soulCostCount == 2)
             {
                 if (ValueSoul1 >= m_nextEvolution.Soul1Cost && ValueSoul2 >= m_nextEvolution.Soul2Cost) { setnotic = true; }
             }
-            else if (glayCount == 3)
+            else if (soulCostCount == 3)
             {
                 if (ValueSoul1 >= m_nextEvolution.Soul1Cost && ValueSoul2 >= m_nextEvolution.Soul2Cost && ValueSoul3 >= m_nextEvolution.Soul3Cost) { setnotic = true; }
             }

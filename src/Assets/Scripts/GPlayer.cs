@@ -241,7 +241,7 @@ public class GPlayer : GClient
             string[] strShopKey = new string[]{"CggI_tXHmwoQAhAP",
                 "CggI_tXHmwoQAhAQ",
                 "CggI_tXHmwoQAhAR"};
-            bool isEffectStop = false;
+            bool isDamageBuffOn = false;
             for (int i = 0; i < (int)ConstString.SHOP_BUFF_STONE.MAX; i++)
             {
                 if (PlayerPrefs.HasKey(strShopKey[i]) == true)
@@ -254,12 +254,12 @@ public class GPlayer : GClient
 
                     if (i == (int)ConstString.SHOP_BUFF_STONE.DAMEGE_INC)
                     {
-                        isEffectStop = true;
+                        isDamageBuffOn = true;
                     }
                 }
 
             }
-            if (m_obStoreBuf != null && isEffectStop == false)
+            if (m_obStoreBuf != null && isDamageBuffOn == false)
             {
                 Destroy(m_obStoreBuf);
                 m_obStoreBuf = null;
@@ -329,7 +329,7 @@ public class GPlayer : GClient
             m_targetMove -= (m_obEnemy.GetRect().width - 120f) * 0.5f;
         }
 
-        gameObject.transform.localPosition = new Vector3(-475f, -550f);
+        gameObject.transform.localPosition = new Vector3(-475f, GameRuns.FLOOR);
         m_cameraLayer1.transform.localPosition = new Vector3(-198f, -668f, 10f);
         m_cameraLayer0.transform.localPosition = new Vector3(-2242f, -668f, 10f);
 
@@ -457,13 +457,13 @@ public class GPlayer : GClient
         }
 
         // @ 공격속도 근위대장 액티브스킬 처리
-        if (StaticData.SkillData.Instance.GetArrSkill[idnr - 1].BuffType == 22
+        if (StaticData.SkillData.Instance.GetArrSkill[idnr - 1].BuffType == (int)GameDefine.eBuffType.ArmySelfAttackSpeed
             && SkillManager.Instance.isRunSkill(GameDefine.eBuffType.ArmySelfAttackSpeed) == true)
         {
             buff += Mathf.RoundToInt(SkillManager.Instance.GetSkillBufPercent(GameDefine.eBuffType.ArmySelfAttackSpeed) * 100);
         }
 
-        if (StaticData.SkillData.Instance.GetArrSkill[idnr - 1].BuffType == 13
+        if (StaticData.SkillData.Instance.GetArrSkill[idnr - 1].BuffType == (int)GameDefine.eBuffType.TabAttack
             && SkillManager.Instance.isRunSkill(GameDefine.eBuffType.TabAttack) == true)
         {
             buff += 260f;
@@ -474,8 +474,7 @@ public class GPlayer : GClient
 
         if (buff > 0f)
         {
-            float fBase = ATTSPEED_FACTOR;
-            offset += (buff) * 0.01f * fBase;
+            offset += (buff) * 0.01f * ATTSPEED_FACTOR;
         }
 
         return offset;
@@ -514,8 +513,7 @@ public class GPlayer : GClient
 
         if (buf_percent > 0f)
         {
-            float fBase = ATTSPEED_FACTOR;
-            offset += (buf_percent) * 0.01f * fBase;
+            offset += (buf_percent) * 0.01f * ATTSPEED_FACTOR;
         }
 
         return offset;
@@ -562,7 +560,7 @@ public class GPlayer : GClient
 
             if (buf_percent > 0)
             {
-                skillExtra += (long)(skillExtra * ((float)buf_percent * 0.01f));
+                skillExtra += (long)(skillExtra * (buf_percent * 0.01f));
             }
 
             if (buf_point > 0)
@@ -574,7 +572,7 @@ public class GPlayer : GClient
             return skillExtra;
         }
 
-        param += (long)(param * ((float)buf_percent * 0.01f));
+        param += (long)(param * (buf_percent * 0.01f));
         param += buf_point;
 
         param += GetLastAttackDPS(param);
@@ -655,7 +653,7 @@ public class GPlayer : GClient
         buf_percent += AccessoryManager.Instance.GetItemBuffPoint(GameDefine.Define._pendant.Int, GameDefine.eBuffType.Health_Percent);
         buf_percent += AccessoryManager.Instance.GetItemBuffPoint(GameDefine.Define._ring.Int, GameDefine.eBuffType.Health_Percent);
 
-        param += (long)((param * ((float)buf_percent * 0.01f)) + 0.5f);
+        param += (long)((param * (buf_percent * 0.01f)) + 0.5f);
         param += buf_point;
 
         return param;
@@ -664,11 +662,10 @@ public class GPlayer : GClient
     public int GetHealthRestorePointFromAbility(int lv)
     {
         int okvalue = 0;
-        int olv = lv;
         float param = 1;
         float point = 0f;
 
-        for (int i = 0; i < olv; i++)
+        for (int i = 0; i < lv; i++)
         {
             point += param;
             param += 1f;
@@ -772,7 +769,7 @@ public class GPlayer : GClient
         okvalue += AccessoryManager.Instance.GetItemBuffPoint(GameDefine.Define._pendant.Int, GameDefine.eBuffType.Critical_Damage);
         okvalue += AccessoryManager.Instance.GetItemBuffPoint(GameDefine.Define._ring.Int, GameDefine.eBuffType.Critical_Damage);
 
-        return (float)okvalue * 0.01f;
+        return okvalue * 0.01f;
     }
 
     public int GetLastAVoidPoint()
@@ -809,7 +806,7 @@ public class GPlayer : GClient
 
         int param = 0;
 
-        okvalue += Mathf.RoundToInt(okvalue * ((float)(param) * 0.01f));
+        okvalue += Mathf.RoundToInt(okvalue * (param * 0.01f));
         return okvalue;
     }
 
@@ -989,7 +986,7 @@ public class GPlayer : GClient
         long dmg = GetLastAttackPoint(m_isSkillAtk);
 
         // cirtical damage check
-        int criRand = GetLastCriticalPoint();
+        int critPercent = GetLastCriticalPoint();
 
         if (m_isSkillAtk == false)
         {
@@ -1016,13 +1013,13 @@ public class GPlayer : GClient
 
         bool isCritical = false;
         bool isSuperCritical = false;
-        if (criRand > 0 && Random.Range(0, 100) < criRand)
+        if (critPercent > 0 && Random.Range(0, 100) < critPercent)
         {
             isCritical = true;
             isSuperCritical = (Random.Range(0, 100) < 10);
 
-            float fanti = GetLastCriticalDamagePoint();
-            dmg = (long)(dmg * fanti);
+            float critMultiplier = GetLastCriticalDamagePoint();
+            dmg = (long)(dmg * critMultiplier);
 
             if (isSuperCritical == true)
             {
@@ -1040,11 +1037,11 @@ public class GPlayer : GClient
         }
 
         
-        int get = m_obEnemy.SetDamage(dmg, true);
-        if (get <= 0)
+        int killed = m_obEnemy.SetDamage(dmg, true);
+        if (killed <= 0)
         {
-            int irand = (PlayerPrefs.HasKey("CggI_tXHmwoQAhAR") == true) ? 10 : 5;
-            if (UnityEngine.Random.Range(0, 100) < irand)
+            int coinDropPercent = (PlayerPrefs.HasKey("CggI_tXHmwoQAhAR") == true) ? 10 : 5;
+            if (UnityEngine.Random.Range(0, 100) < coinDropPercent)
             {
                 // 돈 
                 int param = Mathf.RoundToInt(GameRuns.Instance.GetCoinValue(GameDefine.Define._stage.Int) * 0.5f);
@@ -1058,8 +1055,8 @@ public class GPlayer : GClient
         ofset.x += (80f + Random.Range(0, 40));
         ofset.y += (80f + Random.Range(0, 40));
 
-        GameObject obtemp = GameRuns.Instance.m_obHitef[m_attindex];
-        GameObject go = GameObject.Instantiate(obtemp) as GameObject;
+        GameObject hitEffectPrefab = GameRuns.Instance.m_obHitef[m_attindex];
+        GameObject go = GameObject.Instantiate(hitEffectPrefab);
         go.transform.localPosition = ofset;
         go.transform.localScale = Vector3.one;
 

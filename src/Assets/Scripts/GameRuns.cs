@@ -219,8 +219,8 @@ public class GameRuns : GameBasic
 	private void LoadBGM()
 	{
 		AudioClip ac = null;
-		int counter = GameDefine.Define._stage.Int+1;
-		if (0 == (counter % 100) || 0 == (counter % 10))
+		int stage = GameDefine.Define._stage.Int+1;
+		if (0 == (stage % 100) || 0 == (stage % 10))
 		{	// 보스 브금으로!
 			if (null == m_bgm[2])
 			{
@@ -315,8 +315,8 @@ public class GameRuns : GameBasic
 		if (m_timerDropItem >= 0.1f)
 		{
 			m_timerDropItem = 0.0f;
-			int GetMaxItems = 1;
-			for (int i=0;i<GetMaxItems;++i)
+			int maxItems = 1;
+			for (int i=0;i<maxItems;++i)
 			{
 				if (0 == GetDropItem.Count)
 				{ break; }
@@ -820,11 +820,11 @@ public class GameRuns : GameBasic
 			Vector3 pos = m_obPlayer.GetPosition();
 			pos.y += 40;
 			
-			GameObject isEvolution = Instantiate(Resources.Load("Prefabs/EvolutionEF")) as GameObject;
-			isEvolution.transform.localScale = Vector3.one;
-			isEvolution.transform.localPosition = pos;
+			GameObject evolutionEffect = Instantiate(Resources.Load("Prefabs/EvolutionEF")) as GameObject;
+			evolutionEffect.transform.localScale = Vector3.one;
+			evolutionEffect.transform.localPosition = pos;
 			
-			m_isEvolutioning = isEvolution;
+			m_isEvolutioning = evolutionEffect;
 		}
 	}
 	

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using MiniJSON;
 
-#if !NO_UNITY
-using UnityEngine;
-#endif
 
 public class SkillManager : MonoBehaviour
 {
@@ -302,8 +299,8 @@ public class SkillManager : MonoBehaviour
 			OnceAnimation onceAnimator = skilleff.GetComponent<OnceAnimation>();
 			if( onceAnimator != null )
 				onceAnimator.m_obFollowObject = GPlayer.Instance.gameObject;
-			long dmg = GPlayer.Instance.GetLastHealthPoint() - GPlayer.Instance.maxHealthPoint;
-			GPlayer.Instance.healthPoint += dmg;
+			long addHp = GPlayer.Instance.GetLastHealthPoint() - GPlayer.Instance.maxHealthPoint;
+			GPlayer.Instance.healthPoint += addHp;
 			gr.m_panelMain.SetLabelUpdate();
 		}
 			break;
@@ -415,14 +412,14 @@ public class SkillManager : MonoBehaviour
 		UIPanelMain panel = GameRuns.Instance.m_panelMain;
 		if( index < 4 )
 		{
-			int slotIndex = GameDefine.Define._armyslotidnr.At( index );
+			int armyIdnr = GameDefine.Define._armyslotidnr.At( index );
 			StaticData.iSkill skill = panel.m_obSkill[index].GetData;
 			if( skill.KeepTime > 0 )
-				m_timer_keep[slotIndex] = panel.m_obSkill[index].GetKeepTimeMax();
+				m_timer_keep[armyIdnr] = panel.m_obSkill[index].GetKeepTimeMax();
 			if( skill.CoolTime > 0 )
-				m_timer_cool[slotIndex] = panel.m_obSkill[index].GetCoolTimeMax();
+				m_timer_cool[armyIdnr] = panel.m_obSkill[index].GetCoolTimeMax();
 
-			GColleague army = GameRuns.Instance.GetColleague.Find( c => c.Idnr == slotIndex );
+			GColleague army = GameRuns.Instance.GetColleague.Find( c => c.Idnr == armyIdnr );
 			CreateSkillObject( army );
 			army.RunSkill();
 		}
@@ -442,8 +439,7 @@ public class SkillManager : MonoBehaviour
 		{
 			lst.Add( m_timer_cool[i] );
 		}
-		string result = Json.Serialize( lst.ToArray() );
-		return result;
+		return Json.Serialize( lst.ToArray() );
 	}
 	public string ToJsonStringKeeptime()
 	{
@@ -452,8 +448,7 @@ public class SkillManager : MonoBehaviour
 		{
 			lst.Add( m_timer_keep[i] );
 		}
-		string result = Json.Serialize( lst.ToArray() );
-		return result;
+		return Json.Serialize( lst.ToArray() );
 	}
 
 	public void FromJsonStringCooltime( string strJsonArray )
