@@ -113,7 +113,7 @@ public class UIPanelAccessoryContent : UIScrollViewRecycleCell
             return;
         }
 
-        UIPanelInvenAddAsk mixpanel = GameRuns.Instance.GetPanel(GameRuns.ePanelType.InvenAddAsk) as UIPanelInvenAddAsk;
-        mixpanel.Show();
+        UIPanelInvenAddAsk invenAddPanel = GameRuns.Instance.GetPanel(GameRuns.ePanelType.InvenAddAsk) as UIPanelInvenAddAsk;
+        invenAddPanel.Show();
     }
 }

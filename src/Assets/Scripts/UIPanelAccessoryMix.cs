@@ -47,9 +47,9 @@ public class UIPanelAccessoryMix : UIPanelBasic
     {
         m_arrContent.Clear();
 
-        var instPdm = AccessoryManager.Instance;
+        var accessoryManager = AccessoryManager.Instance;
         var instItemData = StaticData.ItemData.Instance;
-        var selectItem = instPdm.GetItem(select);
+        var selectItem = accessoryManager.GetItem(select);
 
         if (selectItem.itemID == 0)
             return;
@@ -59,12 +59,12 @@ public class UIPanelAccessoryMix : UIPanelBasic
         // 같은 등급인지 확인
         // 같은 아이탬 종류인지 확인
         // 장착 하지 않은 템인지 확인
-        for (int i = 0; i < instPdm.GetItems.Count; i++)
+        for (int i = 0; i < accessoryManager.GetItems.Count; i++)
         {
-            var nitem = instPdm.GetItems[i];
-            if (nitem.grade.Int == selectItem.grade.Int)
+            var item = accessoryManager.GetItems[i];
+            if (item.grade.Int == selectItem.grade.Int)
             {
-                if (instItemData.GetArrItem[nitem.itemID].Type ==
+                if (instItemData.GetArrItem[item.itemID].Type ==
                     instItemData.GetArrItem[selectItem.itemID].Type)
                 {
                     if (i + 1 == GameDefine.Define._pendant.Int || 
@@ -73,13 +73,13 @@ public class UIPanelAccessoryMix : UIPanelBasic
                         continue;
                     }
 
-                    GameObject conOBJ = GameObject.Instantiate(m_obContent) as GameObject;
-                    conOBJ.name = i.ToString("D4");
-                    conOBJ.transform.parent = m_grid.transform;
-                    conOBJ.transform.localScale = Vector3.one;
-                    conOBJ.transform.localPosition = Vector3.zero;
-                    UIPanelAccessoryMixContent ui = conOBJ.GetComponent<UIPanelAccessoryMixContent>();
-                    ui.initialize(nitem, i);
+                    GameObject contentObject = GameObject.Instantiate(m_obContent);
+                    contentObject.name = i.ToString("D4");
+                    contentObject.transform.parent = m_grid.transform;
+                    contentObject.transform.localScale = Vector3.one;
+                    contentObject.transform.localPosition = Vector3.zero;
+                    UIPanelAccessoryMixContent ui = contentObject.GetComponent<UIPanelAccessoryMixContent>();
+                    ui.initialize(item, i);
                     m_arrContent.Add(ui);   
                 }
             }

@@ -34,9 +34,9 @@ public class UIPanelAccessoryMixContent : MonoBehaviour
         if (StaticData.ItemData.Instance.GetArrItem.ContainsKey(item.itemID))
         {
             IndexPath = index;
-            StaticData.iItem wdata = StaticData.ItemData.Instance.GetArrItem[item.itemID];
+            StaticData.iItem itemData = StaticData.ItemData.Instance.GetArrItem[item.itemID];
             m_obFocus.SetActive(false);
-            m_tex.mainTexture = wdata.GetIcon();
+            m_tex.mainTexture = itemData.GetIcon();
             m_strGrade.text = item.grade.Int.ToString();
         }
     }

@@ -117,10 +117,10 @@ public class UIPanelContentColleague : MonoBehaviour {
 
     void initArray()
     {
-        int[] a = new int[4] { 0, 0, 200, 500 };
-        int[] b = new int[5] { 100, 200 , 400, 600, 800 };
-        m_slotcost.SetAt( a );
-        m_upgradecost.SetAt( b );
+        int[] slotCosts = new int[4] { 0, 0, 200, 500 };
+        int[] upgradeCosts = new int[5] { 100, 200 , 400, 600, 800 };
+        m_slotcost.SetAt( slotCosts );
+        m_upgradecost.SetAt( upgradeCosts );
     }
 
     void ResetSummonCost()
@@ -371,37 +371,37 @@ public class UIPanelContentColleague : MonoBehaviour {
 
     void onClickSummon(GameObject go)
     {
-        var all = new List<int>();
+        var notOwned = new List<int>();
         foreach (var db in StaticData.ColleagueData.Instance.GetArrColleague)
         {
-            bool flag = false;
+            bool isOwned = false;
             for (int i = 0; i < GameDefine.Define._armyLv.GetSize(); i++)
             {
                 if (GameDefine.Define._armyLv.At(i) > 0)
                 {
                     if (db.ID == i + 1)
                     {
-                        flag = true;
+                        isOwned = true;
                         break;
                     }
                 }
             }
 
-            if (!flag)
+            if (!isOwned)
             {
-                all.Add(db.ID);
+                notOwned.Add(db.ID);
             }
         }
 
-        if (all.Count > 0)
+        if (notOwned.Count > 0)
         {
-            int Index = Random.Range(0, all.Count);
+            int pick = Random.Range(0, notOwned.Count);
             int lv = 1;
 
-            GameDefine.Define._armyLv.SetAt(all[Index] - 1, lv);
+            GameDefine.Define._armyLv.SetAt(notOwned[pick] - 1, lv);
             GameDefine.Define._sealCount.Int -= GetSummonCost();
             GameDefine.Define.Instance.save_information();
-            GameRuns.Instance.m_panelMain.CreateColleagueData(all[Index]);
+            GameRuns.Instance.m_panelMain.CreateColleagueData(notOwned[pick]);
             GameRuns.Instance.play_wave("draw");
 
             AchievementManager.Instance.IncrementAchievement(Trollpants.CloudOnce.CloudIDs.AchievementIDs.colleagues2tocollect, GetArmyCount(), true);
@@ -409,7 +409,7 @@ public class UIPanelContentColleague : MonoBehaviour {
             //------------------------------------------------------
             // 뽑았다.
             var p = GameRuns.Instance.GetPanel(GameRuns.ePanelType.SummonResult) as UIPanelSummonResult;
-            p.Show(all[Index]);
+            p.Show(notOwned[pick]);
 
             ResetSummonCost();
             m_lastSealNum = -1;
@@ -437,18 +437,18 @@ public class UIPanelContentColleague : MonoBehaviour {
             }
 
             // 업적 - 한 군단만 5성으로 올린 숫자가 1(고급고용군단 업적 업데이트로 변경)
-            int olditems = 0;
+            int maxLvCount = 0;
             for (int i = 0; i < GameDefine.Define._armyLv.GetSize(); i++)
             {
                 if (GameDefine.Define._armyLv.At(i) >= 5)
                 {
-                    ++olditems;
+                    ++maxLvCount;
                 }
             }
 
-            if (olditems > 0)
+            if (maxLvCount > 0)
             {
-                AchievementManager.Instance.IncrementAchievement(Trollpants.CloudOnce.CloudIDs.AchievementIDs.Collect1colleaguesat5Lv, olditems, true);
+                AchievementManager.Instance.IncrementAchievement(Trollpants.CloudOnce.CloudIDs.AchievementIDs.Collect1colleaguesat5Lv, maxLvCount, true);
             }
 
             UIPanelMain._isNeedLabelUpdate = true;

@@ -244,10 +244,10 @@ public class UIPanelContentEvolution : MonoBehaviour
 			m_texPortrait.mainTexture = Resources.Load("Texture/Equip/" + currentData.IconName) as Texture;
 			m_strName.text = Localization.Get(currentData.NameCode);
             
-            string upAmt = Localization.Get("Increase");
-			m_strDesc[0].text =  string.Format("{0} {1}% {2}", Localization.Get("AttackPower"), currentData.AttackPoint.Int, upAmt);
-			m_strDesc[1].text =  string.Format("{0} {1}% {2}", Localization.Get("CriticalPoint"), currentData.CriticalPoint.Int, upAmt);
-			m_strDesc[2].text =  string.Format("{0} {1}% {2}", Localization.Get("CriticalPower"), currentData.CriticalDamage.Int, upAmt);
+            string increaseText = Localization.Get("Increase");
+			m_strDesc[0].text =  string.Format("{0} {1}% {2}", Localization.Get("AttackPower"), currentData.AttackPoint.Int, increaseText);
+			m_strDesc[1].text =  string.Format("{0} {1}% {2}", Localization.Get("CriticalPoint"), currentData.CriticalPoint.Int, increaseText);
+			m_strDesc[2].text =  string.Format("{0} {1}% {2}", Localization.Get("CriticalPower"), currentData.CriticalDamage.Int, increaseText);
 
             if(StaticData.EvolutionData.Instance.NextEvolution(ref m_dbNext))
             {
@@ -298,10 +298,10 @@ public class UIPanelContentEvolution : MonoBehaviour
             if (i >= 999)
                 break;
 
-            long check = GetUpgradeCostFromLv(i);
-            if(GameDefine.Define._coin.Long >= retVal + check )
+            long levelCost = GetUpgradeCostFromLv(i);
+            if(GameDefine.Define._coin.Long >= retVal + levelCost )
             {
-                retVal += check;
+                retVal += levelCost;
                 cnt++;
             }
             else

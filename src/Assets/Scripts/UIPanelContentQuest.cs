@@ -112,9 +112,9 @@ public class UIPanelContentQuest : MonoBehaviour
     void onClickGiveUp(GameObject go)
     {
         string missionName = Localization.Get(m_data.Name);
-        string strPost = Localization.Get("GiveUpQuestAsk", missionName);
+        string message = Localization.Get("GiveUpQuestAsk", missionName);
         UIPanelMessageBox pmsgbox = GameRuns.Instance.GetPanel(GameRuns.ePanelType.MessageBox) as UIPanelMessageBox;
-        pmsgbox.Show(UIPanelMessageBox.eType.TowButto, Localization.Get("OK"), strPost, onGiveupQuestCallback);
+        pmsgbox.Show(UIPanelMessageBox.eType.TowButto, Localization.Get("OK"), message, onGiveupQuestCallback);
     }
 
     void onGiveupQuestCallback()
@@ -136,9 +136,9 @@ public class UIPanelContentQuest : MonoBehaviour
 
         if (m_data.RewardType == 0)
         {
-            foreach (GameDefine.iMission arr in mainPanel.CurrentQuest)
+            foreach (GameDefine.iMission mission in mainPanel.CurrentQuest)
             {
-                if (arr.idnr == m_data.ID)
+                if (mission.idnr == m_data.ID)
                 {
                     int cnt = m_data.RewardNum.Int;                 
                     float add = GPlayer.Instance.GetLastQuestRewardGoldIncrease();
@@ -146,8 +146,8 @@ public class UIPanelContentQuest : MonoBehaviour
                     {
                         cnt += (int)(cnt * add);
                     }
-                    long cost = GameRuns.Instance.GetCoinValue(arr.clearstage) * cnt;
-                    GameDefine.Define.Instance.AddCoin(cost);
+                    long gold = GameRuns.Instance.GetCoinValue(mission.clearstage) * cnt;
+                    GameDefine.Define.Instance.AddCoin(gold);
                     break;
                 }
             }
@@ -174,17 +174,17 @@ public class UIPanelContentQuest : MonoBehaviour
         }
 
         UIPanelMain._isNeedLabelUpdate = true;
-        int cntMis = 0;
-        foreach (GameDefine.iMission obAMission in GameRuns.Instance.m_panelMain.CurrentQuest)
+        int completedCount = 0;
+        foreach (GameDefine.iMission mission in GameRuns.Instance.m_panelMain.CurrentQuest)
         {
-            if (StaticData.QuestData.Instance.GetArrQuest.ContainsKey(obAMission.idnr))
+            if (StaticData.QuestData.Instance.GetArrQuest.ContainsKey(mission.idnr))
             {
-                if (obAMission.progress >= StaticData.QuestData.Instance.GetArrQuest[obAMission.idnr].TypeNum)
+                if (mission.progress >= StaticData.QuestData.Instance.GetArrQuest[mission.idnr].TypeNum)
                 {
-                    cntMis++;
+                    completedCount++;
                 }
             }
         }
-        UIPanelForeground.Instance.obNoticQuest.SetActive(cntMis > 0);
+        UIPanelForeground.Instance.obNoticQuest.SetActive(completedCount > 0);
     }
 }

@@ -158,7 +158,7 @@ public class UIPanelContentShop : MonoBehaviour
                     {
                         TimeSpan delta  = GameDefine.Define.Instance.DeltaTime(long.Parse(PlayerPrefs.GetString(m_strKey[m_data.ID])),DateTime.Now.ToBinary());
                         int      time_s = 600 - (int)delta.TotalSeconds;
-                        int      time_m = (int)time_s / 60;
+                        int      time_m = time_s / 60;
                         int      left_s = time_s-time_m*60;
 
                         if(time_m <= 0)
@@ -199,7 +199,7 @@ public class UIPanelContentShop : MonoBehaviour
             
             if(increaseValue > 0)
             {
-                gold += (long)(Mathf.RoundToInt(gold * increaseValue));
+                gold += Mathf.RoundToInt(gold * increaseValue);
             }
             
             string goldText  = gold.ToString("#,##0") + "G";
@@ -213,7 +213,7 @@ public class UIPanelContentShop : MonoBehaviour
             
             if(increaseValue > 0)
             {
-                gold += (long)(Mathf.RoundToInt(gold * increaseValue));
+                gold += Mathf.RoundToInt(gold * increaseValue);
             }
             
             string goldText  = gold.ToString("#,##0") + "G";
@@ -325,8 +325,8 @@ public class UIPanelContentShop : MonoBehaviour
 
             if(PlayerPrefs.HasKey(m_strKey[m_data.ID]))
             {
-                long delta_time = long.Parse(PlayerPrefs.GetString(m_strKey[m_data.ID]));
-                TimeSpan delta  = GameDefine.Define.Instance.DeltaTime(delta_time,DateTime.Now.ToBinary());
+                long savedTime = long.Parse(PlayerPrefs.GetString(m_strKey[m_data.ID]));
+                TimeSpan delta  = GameDefine.Define.Instance.DeltaTime(savedTime,DateTime.Now.ToBinary());
 
                 if(delta.TotalSeconds < 1200.0D)
                 {

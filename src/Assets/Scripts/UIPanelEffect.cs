@@ -46,7 +46,7 @@ public class UIPanelEffect : MonoBehaviour
         
         if(content == null)
         {
-            GameObject instance     = (GameObject)GameObject.Instantiate(m_damage00font52);
+            GameObject instance     = GameObject.Instantiate(m_damage00font52);
             instance.transform.parent = m_damage00font52.transform.parent;
             instance.transform.localScale = Vector3.one;
             
@@ -84,7 +84,7 @@ public class UIPanelEffect : MonoBehaviour
         
         if(content == null)
         {
-            GameObject instance     = (GameObject)GameObject.Instantiate(fontObj);
+            GameObject instance     = GameObject.Instantiate(fontObj);
             instance.transform.parent = m_damage01font58.transform.parent;
             instance.transform.localScale = Vector3.one;
             
@@ -123,7 +123,7 @@ public class UIPanelEffect : MonoBehaviour
         
         if(content == null)
         {
-            GameObject instance     = (GameObject)GameObject.Instantiate(m_obGoldGet);
+            GameObject instance     = GameObject.Instantiate(m_obGoldGet);
             instance.transform.parent = m_obGoldGet.transform.parent;
             instance.transform.localScale = Vector3.one;
             
@@ -166,7 +166,7 @@ public class UIPanelEffect : MonoBehaviour
 
             if(complete) 
             {
-                content.gameObject.gameObject.SetActive(false);
+                content.gameObject.SetActive(false);
             }
         }
     }
@@ -185,7 +185,7 @@ public class UIPanelEffect : MonoBehaviour
             
             if(complete) 
             {
-                content.gameObject.gameObject.SetActive(false);
+                content.gameObject.SetActive(false);
             }
         }
 
@@ -214,7 +214,7 @@ public class UIPanelEffect : MonoBehaviour
             
             if(complete) 
             {
-                content.gameObject.gameObject.SetActive(false);
+                content.gameObject.SetActive(false);
             }
         }
     }

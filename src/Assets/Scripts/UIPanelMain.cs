@@ -163,9 +163,9 @@ public class UIPanelMain : MonoBehaviour
         m_obSoulGage[2].SetActive(cntSoul == 3);
 
         UISoulGage[] arr = (UISoulGage[])(FindObjectsOfType(typeof(UISoulGage)));
-        foreach (UISoulGage otem in arr)
+        foreach (UISoulGage gage in arr)
         {
-            otem.initialize();
+            gage.initialize();
         }
     }
 
@@ -213,12 +213,12 @@ public class UIPanelMain : MonoBehaviour
                 if (m_timerArbeitCoin >= 0.06f)
                 {
                     m_timerArbeitCoin = 0f;
-                    GameObject otem = (GameObject)GameObject.Instantiate(m_obReturnGold);
-                    otem.SetActive(true);
-                    otem.transform.parent = m_obReturnGold.transform.parent;
-                    otem.transform.localPosition = Vector3.zero;
-                    otem.transform.localScale = Vector3.one;
-                    ContentReturnCoin contentReturnCoin = otem.GetComponent<ContentReturnCoin>();
+                    GameObject coin = GameObject.Instantiate(m_obReturnGold);
+                    coin.SetActive(true);
+                    coin.transform.parent = m_obReturnGold.transform.parent;
+                    coin.transform.localPosition = Vector3.zero;
+                    coin.transform.localScale = Vector3.one;
+                    ContentReturnCoin contentReturnCoin = coin.GetComponent<ContentReturnCoin>();
                     contentReturnCoin.initialize(m_arbeitGold);
                     if (--m_arbeitCoinCount <= 0)
                     {
@@ -250,23 +250,23 @@ public class UIPanelMain : MonoBehaviour
         if (plr != null)
         {
 			plr.maxHealthPoint = plr.GetLastHealthPoint();
-            long lVal = plr.maxHealthPoint;
-            if (plr.healthPoint > 0 && lVal != plr.healthPoint)
+            long maxHp = plr.maxHealthPoint;
+            if (plr.healthPoint > 0 && maxHp != plr.healthPoint)
             {
                 // Auto Regen
                 plr.healthPoint += plr.GetLastHealthRestorePoint();
-                if (plr.healthPoint >= lVal) plr.healthPoint = lVal;
+                if (plr.healthPoint >= maxHp) plr.healthPoint = maxHp;
 
                 // Update UI
-                m_sliderPlayerHP.value = (float)plr.healthPoint / lVal;
-                m_strPlayerHP.text = string.Format("{0}/{1}", plr.healthPoint, lVal);
+                m_sliderPlayerHP.value = (float)plr.healthPoint / maxHp;
+                m_strPlayerHP.text = string.Format("{0}/{1}", plr.healthPoint, maxHp);
             }
         }
     }
 
     public void SetEnemyHPSlider(GEnemy eb)
     {
-        m_sliderEnemyHP.value = (float)eb.healthPoint / (float)eb.maxHealthPoint;
+        m_sliderEnemyHP.value = (float)eb.healthPoint / eb.maxHealthPoint;
         m_strEnemyHP.text = eb.healthPoint + "/" + eb.maxHealthPoint;
     }
 
@@ -299,8 +299,8 @@ public class UIPanelMain : MonoBehaviour
             bool isBigBoss = false;
             if (StaticData.EnemyData.Instance.GetArrEnemy.ContainsKey(GEnemy._KilledEnemyIdnr))
             {
-                StaticData.iEnemy orec = StaticData.EnemyData.Instance.GetArrEnemy[GEnemy._KilledEnemyIdnr];
-                if (orec.Type == 2) isBigBoss = true;
+                StaticData.iEnemy enemy = StaticData.EnemyData.Instance.GetArrEnemy[GEnemy._KilledEnemyIdnr];
+                if (enemy.Type == 2) isBigBoss = true;
             }
 
             UISprite fade = isBigBoss ? UIPanelForeground.Instance.FadeBackgroundWhite : UIPanelForeground.Instance.FadeBackgroundBlackTop;
@@ -498,10 +498,10 @@ public class UIPanelMain : MonoBehaviour
             if (!StaticData.QuestData.Instance.GetArrQuest[m_arrCurrentQuest[i].idnr].IsMainQuest)
                 m_arrCurrentQuest.RemoveAt(i--);
         }
-        m_panelList[0].GetComponent<UIPanelMainList>().Clear();
-        m_panelList[0].GetComponent<UIPanelMainList>().initializeList();
+        m_panelList[(int)eContentsType.Quest].GetComponent<UIPanelMainList>().Clear();
+        m_panelList[(int)eContentsType.Quest].GetComponent<UIPanelMainList>().initializeList();
 
-        StartCoroutine(SetScrollBarValue(m_panelList[0].verticalScrollBar, 0f));
+        StartCoroutine(SetScrollBarValue(m_panelList[(int)eContentsType.Quest].verticalScrollBar, 0f));
         SaveMissionData();
 
         UIPanelForeground.Instance.obNoticQuest.SetActive(false);
@@ -590,11 +590,11 @@ public class UIPanelMain : MonoBehaviour
     public int GetMissionProgress(int idnr)
     {
         int nRet = 0;
-        foreach (GameDefine.iMission orec in m_arrCurrentQuest)
+        foreach (GameDefine.iMission mission in m_arrCurrentQuest)
         {
-            if (orec.idnr == idnr)
+            if (mission.idnr == idnr)
             {
-                nRet = orec.progress;
+                nRet = mission.progress;
                 break;
             }
         }
@@ -604,7 +604,7 @@ public class UIPanelMain : MonoBehaviour
 
     public void CreateColleagueData(int idnr)
     {
-        m_panelList[3].GetComponent<UIPanelMainList>().AddContentSummonArmy(idnr);
+        m_panelList[(int)eContentsType.Colleague].GetComponent<UIPanelMainList>().AddContentSummonArmy(idnr);
     }
 
     IEnumerator SetScrollBarValue(UIProgressBar scroll, float val)
@@ -660,7 +660,7 @@ public class UIPanelMain : MonoBehaviour
 
         if (isCreatePrefabs)
         {
-            m_panelList[0].GetComponent<UIPanelMainList>().AddContentQuest(mission);
+            m_panelList[(int)eContentsType.Quest].GetComponent<UIPanelMainList>().AddContentQuest(mission);
         }
     }
 
@@ -682,27 +682,27 @@ public class UIPanelMain : MonoBehaviour
         List<System.Object> ls = (List<System.Object>)MiniJSON.Json.Deserialize(strJson);
         foreach (var obj in ls)
         {
-            Dictionary<string, object> datx = (Dictionary<string, object>)obj;
-            GameDefine.iMission iwe;
-            iwe = new GameDefine.iMission();
-            iwe.idnr = System.Convert.ToInt32(datx["ID"]);
-            iwe.isNew = System.Convert.ToInt32(datx["IsNew"]);
-            iwe.progress = System.Convert.ToInt32(datx["ProgressValue"]);
-            iwe.clearstage = System.Convert.ToInt32(datx["ClearStage"]);
-            m_arrCurrentQuest.Add(iwe);
+            Dictionary<string, object> dict = (Dictionary<string, object>)obj;
+            GameDefine.iMission mission;
+            mission = new GameDefine.iMission();
+            mission.idnr = System.Convert.ToInt32(dict["ID"]);
+            mission.isNew = System.Convert.ToInt32(dict["IsNew"]);
+            mission.progress = System.Convert.ToInt32(dict["ProgressValue"]);
+            mission.clearstage = System.Convert.ToInt32(dict["ClearStage"]);
+            m_arrCurrentQuest.Add(mission);
         }
     }
 
     public string MissionToJsonString()
     {
         List<System.Object> ls = new List<System.Object>();
-        foreach (GameDefine.iMission iwe in m_arrCurrentQuest)
+        foreach (GameDefine.iMission mission in m_arrCurrentQuest)
         {
             Dictionary<string, System.Object> dict = new Dictionary<string, System.Object>();
-            dict.Add("ID", iwe.idnr);
-            dict.Add("IsNew", iwe.isNew);
-            dict.Add("ProgressValue", iwe.progress);
-            dict.Add("ClearStage", iwe.clearstage);
+            dict.Add("ID", mission.idnr);
+            dict.Add("IsNew", mission.isNew);
+            dict.Add("ProgressValue", mission.progress);
+            dict.Add("ClearStage", mission.clearstage);
 
             ls.Add(dict);
         }
@@ -720,9 +720,9 @@ public class UIPanelMain : MonoBehaviour
     {
         if (StaticData.QuestData.Instance.GetArrQuest[idnr].IsMainQuest) return true;
 
-        foreach (GameDefine.iMission orec in m_arrCurrentQuest)
+        foreach (GameDefine.iMission mission in m_arrCurrentQuest)
         {
-            if (orec.idnr == idnr) return true;
+            if (mission.idnr == idnr) return true;
         }
 
         return false;
@@ -737,13 +737,13 @@ public class UIPanelMain : MonoBehaviour
             if (idnr == m_arrCurrentQuest[i].idnr)
             {
                 m_arrCurrentQuest.RemoveAt(i);
-                idx = (int)i;
+                idx = i;
                 break;
             }
         }
 
         SaveMissionData();
-        m_panelList[0].GetComponent<UIPanelMainList>().RemoveContentQuest(idnr);
+        m_panelList[(int)eContentsType.Quest].GetComponent<UIPanelMainList>().RemoveContentQuest(idnr);
 
         if (m_tabSelected == eContentsType.Quest)
         {
@@ -753,7 +753,7 @@ public class UIPanelMain : MonoBehaviour
             {
                 scrollSet = idx * (1.0f / m_arrCurrentQuest.Count);
             }
-            m_panelList[0].verticalScrollBar.value = scrollSet;
+            m_panelList[(int)eContentsType.Quest].verticalScrollBar.value = scrollSet;
         }
     }
 
@@ -785,8 +785,8 @@ public class UIPanelMain : MonoBehaviour
                 if (enemy.DropItemID > 0)
                 {
                     int kind = (enemy.DropItemID / 100);
-                    int rand = (enemy.DropItemID % 100);
-                    if (quest.SubType == kind && Random.Range(0, 99) < rand)
+                    int dropChance = (enemy.DropItemID % 100);
+                    if (quest.SubType == kind && Random.Range(0, 99) < dropChance)
                     {
                         GameRuns.Instance.GetDropItem.Add(100 + mission.idnr);
                     }
@@ -915,7 +915,7 @@ public class UIPanelMain : MonoBehaviour
                 GameRuns.Instance.CreateColleague(db.ID, true);
 
                 Texture tex = Resources.Load("Texture/Army/"+db.IconName) as Texture;
-                m_panelList[3].GetComponent<UIPanelMainList>().SetTeamEditorPortrait(i, tex);
+                m_panelList[(int)eContentsType.Colleague].GetComponent<UIPanelMainList>().SetTeamEditorPortrait(i, tex);
 
                 SkillManager.Instance.initialize();
                 GameRuns.Instance.UpdateColleagueSequence();
@@ -929,13 +929,13 @@ public class UIPanelMain : MonoBehaviour
 
     public void TeamOutMember(StaticData.iColleague db)
     {
-        int[] arrstr = GameDefine.Define._armyslotidnr.ToIntArray();
-        for (int i = 0; i < arrstr.Length; ++i)
+        int[] arridnr = GameDefine.Define._armyslotidnr.ToIntArray();
+        for (int i = 0; i < arridnr.Length; ++i)
         {
-            if (arrstr[i] == db.ID)
+            if (arridnr[i] == db.ID)
             {
                 GameDefine.Define._armyslotidnr.SetAt(i, 0);
-                m_panelList[3].GetComponent<UIPanelMainList>().SetTeamEditorPortrait(i, null);
+                m_panelList[(int)eContentsType.Colleague].GetComponent<UIPanelMainList>().SetTeamEditorPortrait(i, null);
 
                 SkillManager.Instance.initialize();
                 SkillManager.Instance.RemoveSkillObject(i);
@@ -963,9 +963,9 @@ public class UIPanelMain : MonoBehaviour
         UIPanelContentQuest[] arr = FindObjectsOfType(typeof(UIPanelContentQuest)) as UIPanelContentQuest[];
         if (arr.Length > 0)
         {
-            foreach (UIPanelContentQuest otem in arr)
+            foreach (UIPanelContentQuest quest in arr)
             {
-                otem.initialize();
+                quest.initialize();
             }
         }
     }
@@ -975,16 +975,16 @@ public class UIPanelMain : MonoBehaviour
         GameObject[] objs = GameObject.FindGameObjectsWithTag("Effect3D");
         foreach (GameObject obj in objs)
         {
-            ParticleSystem partx = obj.GetComponent<ParticleSystem>();
-            if (partx == null || !partx.gameObject.activeSelf) continue;
+            ParticleSystem particle = obj.GetComponent<ParticleSystem>();
+            if (particle == null || !particle.gameObject.activeSelf) continue;
 
             if (isPause)
             {
-                if(partx.isPlaying) partx.Stop();
+                if(particle.isPlaying) particle.Stop();
             }
             else
             {
-                if(partx.isStopped && partx.loop) partx.Play();
+                if(particle.isStopped && particle.loop) particle.Play();
             }
         }
     }
@@ -1036,8 +1036,8 @@ public class UIPanelMain : MonoBehaviour
 
     void onClickQueryInventoryConsume(GameObject go)
     {
-        UIPanelBasic obx = GameRuns.Instance.GetPanel(GameRuns.ePanelType.Loading);
-        obx.OnIn();
+        UIPanelBasic panel = GameRuns.Instance.GetPanel(GameRuns.ePanelType.Loading);
+        panel.OnIn();
 
         m_btnQueryInventory.SetActive(false);
 

@@ -98,12 +98,12 @@ public class UIPanelMainList : MonoBehaviour
 			break;
 		case UIPanelMain.eContentsType.Evolution:
 			
-			UIPanelContentEvolution[] panel = FindObjectsOfType(typeof(UIPanelContentEvolution)) as UIPanelContentEvolution[];
+			UIPanelContentEvolution[] panels = FindObjectsOfType(typeof(UIPanelContentEvolution)) as UIPanelContentEvolution[];
 			
-			foreach(UIPanelContentEvolution list in panel)
+			foreach(UIPanelContentEvolution content in panels)
 			{
-				list.initialize();
-				m_arrList.Add(list.gameObject);
+				content.initialize();
+				m_arrList.Add(content.gameObject);
 			}
 			
 			break;
@@ -157,7 +157,7 @@ public class UIPanelMainList : MonoBehaviour
 
 	private GameObject CreateChildPrefabs(GameObject source, int index)
 	{
-		GameObject newGo = (GameObject)Instantiate(source);
+		GameObject newGo = Instantiate(source);
 		newGo.SetActive(true);
 		newGo.name = index.ToString ("D3");
 		

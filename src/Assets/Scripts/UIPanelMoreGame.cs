@@ -63,7 +63,7 @@ public class UIPanelMoreGame : UIPanelBasic
 		{
 			GameDefine.iGameMoreInfo info = _arrGameMoreInfos[i];
 
-			GameObject go = (GameObject)Instantiate(m_contents.gameObject);
+			GameObject go = Instantiate(m_contents.gameObject);
 			go.name = "Content"+i.ToString ("D2");
 			go.transform.parent = m_grid.transform;
 			go.transform.localPosition = Vector3.zero;
@@ -102,13 +102,13 @@ public class UIPanelMoreGame : UIPanelBasic
 				
 				if( isServiceEnable > 0 )
 				{
-					string strName = (string)nd[i]["Title"];
+					string strName = nd[i]["Title"];
 					
 					if( "HomelessDevil" != strName )
 					{
 						GameDefine.iGameMoreInfo data = new GameDefine.iGameMoreInfo();
-						data.AppID = (string)nd[i]["AppID"];
-						data.ImageURL = (string)nd[i]["ImageURL"];
+						data.AppID = nd[i]["AppID"];
+						data.ImageURL = nd[i]["ImageURL"];
 						data.Title = strName;
 						_arrGameMoreInfos.Add( data );
 					}

@@ -34,7 +34,7 @@ public class UIPanelRebirthAsk : UIPanelBasic {
         int lastStage = GameDefine.Define._stage.Int+1;
 
         // 명찰에 기입되어진 단계 표시: 현재 단계
-        int lastRebirthCount = GPlayer.Instance.GetLastRebirthSealCount();
+        int lastRebirthSealCount = GPlayer.Instance.GetLastRebirthSealCount();
 
         // 스톤 부족시 초월 환생이 불가능
         m_strNeedStoneNumOfSuperEvolution.text = "x" + m_superCost;
@@ -43,7 +43,7 @@ public class UIPanelRebirthAsk : UIPanelBasic {
         m_strCurrentFlow.text = Localization.Get("CurrentFlow", lastStage);
 
         //명찰에 기입되어진 인침 수 표시
-        m_strGetSealNum.text = Localization.Get("GetSeal", lastRebirthCount);
+        m_strGetSealNum.text = Localization.Get("GetSeal", lastRebirthSealCount);
 
         GameDefine.Define.Instance.SetButtonEnable(m_btnSuperEvolution, GameDefine.Define._stoneCount.Int >= m_superCost);
     }

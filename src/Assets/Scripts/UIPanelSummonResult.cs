@@ -37,10 +37,10 @@ public class UIPanelSummonResult : UIPanelBasic {
 
     void InvokeFunc()
     {
-        int idnr = m_armyID-1;
-        StaticData.iColleague colleague = StaticData.ColleagueData.Instance.GetArrColleague[idnr];
+        int index = m_armyID-1;
+        StaticData.iColleague colleague = StaticData.ColleagueData.Instance.GetArrColleague[index];
 
-        Texture2D portTex = Resources.Load("Texture/Army/play_army_img" + idnr.ToString("D2")) as Texture2D;
+        Texture2D portTex = Resources.Load("Texture/Army/play_army_img" + index.ToString("D2")) as Texture2D;
 
         int[] TexSizeWidth = {142,  85,  109,  149,  150,  129,  104,  97 ,  158,  118,  168,  120,  126,  130};
         int[] TexSizeHeight = {141,  149,  163,  151,  162,  146,  146,  158,  160,  157,  171,  149,  172,  149};
@@ -49,10 +49,10 @@ public class UIPanelSummonResult : UIPanelBasic {
         m_strName.gameObject.SetActive(true);
         m_strName.text = Localization.Get(colleague.NameCode);
         m_texPort.mainTexture = portTex;
-        m_texPort.width  = TexSizeWidth[idnr];
-        m_texPort.height = TexSizeHeight[idnr];
+        m_texPort.width  = TexSizeWidth[index];
+        m_texPort.height = TexSizeHeight[index];
         Vector3 v = m_texPort.transform.localPosition;
-        v.x = TexSizePosX[idnr];
+        v.x = TexSizePosX[index];
         v.y = 37;
         m_texPort.transform.localPosition = v;
     }

@@ -42,7 +42,7 @@ public class UIScrollViewRecycle : MonoBehaviour
 		{
 			if (i >= m_cells.Count)
 			{
-				GameObject ob = Instantiate(m_template.gameObject) as GameObject;
+				GameObject ob = Instantiate(m_template.gameObject);
 				ob.name = "Cell" + i;
 				ob.transform.parent = m_template.transform.parent;
 				ob.transform.localScale = Vector3.one;
