@@ -1,4 +1,4 @@
-// The prefabs and panels that the code loads with Resources.Load (model.md 4.1), and the drop items and hit effects the
+// The prefabs and panels that the code loads with Resources.Load, and the drop items and hit effects the
 // GameRuns scene refers to: the scripts on them, arrays, tags, ids and animation clips with their events. No art.
 using System;
 using System.Collections.Generic;
@@ -22,8 +22,7 @@ public static partial class AssetTable
 		}
 		foreach (StaticData.iEnemy e in StaticData.EnemyData.Instance.GetArrEnemy.Values)
 		{
-			StaticData.iEnemy en = e;
-			Host.Prefabs["Prefabs/" + en.AssetID] = () => Enemy(en);
+			Host.Prefabs["Prefabs/" + e.AssetID] = () => Enemy(e);
 		}
 		foreach (StaticData.iColleague c in StaticData.ColleagueData.Instance.GetArrColleague)
 		{
@@ -33,9 +32,8 @@ public static partial class AssetTable
 		}
 
 		// landscapes, found again by their tag and name
-		foreach (string n in new string[] { "LandscapeBoss", "Landscape00", "Landscape01", "Landscape02", "Landscape03" })
+		foreach (string name in new string[] { "LandscapeBoss", "Landscape00", "Landscape01", "Landscape02", "Landscape03" })
 		{
-			string name = n;
 			Host.Prefabs["Prefabs/" + name] = () => Obj(name, null, "Landscape");
 		}
 
@@ -85,7 +83,7 @@ public static partial class AssetTable
 	static GameObject Player()
 	{
 		GameObject go = Obj("Player");
-		go.transform.localPosition = new Vector3(-475f, -550f, 0f);	// the start point GPlayer.Initialize uses
+		go.transform.localPosition = new Vector3(-475f, GameRuns.FLOOR, 0f);	// the start point GPlayer.Initialize uses
 		Add<GPlayer>(go).m_anim = PlayerBody(Obj("Content", go), 0).GetComponent<SpriteAnimation>();
 		return go;
 	}
@@ -108,7 +106,7 @@ public static partial class AssetTable
 	static GameObject Enemy(StaticData.iEnemy e)
 	{
 		GameObject go = Obj(e.AssetID);
-		go.transform.localPosition = new Vector3(720f, -550f, 0f);
+		go.transform.localPosition = new Vector3(720f, GameRuns.FLOOR, 0f);
 		string c = "M" + (e.ID % 100).ToString("D2");
 		SpriteAnimation a = Body(go);
 		float size = 200f + 60f * e.Type;

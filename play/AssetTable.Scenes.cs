@@ -77,25 +77,25 @@ public static partial class AssetTable
 		UIPanelMain main = Add<UIPanelMain>(go);
 
 		string[] tabs = { "Quest", "Evolution", "Ability", "Colleague", "Shop" };
-		GameObject[] tab = new GameObject[5];
-		UIScrollView[] list = new UIScrollView[5];
-		for (int i = 0; i < 5; i++)
+		GameObject[] tab = new GameObject[(int)UIPanelMain.eContentsType.Count];
+		UIScrollView[] list = new UIScrollView[(int)UIPanelMain.eContentsType.Count];
+		for (int i = 0; i < (int)UIPanelMain.eContentsType.Count; i++)
 		{
-			tab[i] = Obj("Tab" + tabs[i], go, i == 0 ? "QuestPosition" : null);
-			GameObject lo = Obj("List" + tabs[i], go);
-			if (i > 0) lo.SetActive(false);
-			list[i] = Add<UIScrollView>(lo);
-			UIPanelMainList ml = Add<UIPanelMainList>(lo);
+			tab[i] = Obj("Tab" + tabs[i], go, i == (int)UIPanelMain.eContentsType.Quest ? "QuestPosition" : null);
+			GameObject listObj = Obj("List" + tabs[i], go);
+			if (i > 0) listObj.SetActive(false);
+			list[i] = Add<UIScrollView>(listObj);
+			UIPanelMainList ml = Add<UIPanelMainList>(listObj);
 			Set(ml, "m_type", (UIPanelMain.eContentsType)i);
-			GameObject grid = Obj("Grid", lo);
+			GameObject grid = Obj("Grid", listObj);
 			Set(ml, "m_grid", Add<UIGrid>(grid));
-			if (i != 3) Null(ml, "m_teamEditor");
-			if (i == 1) { Null(ml, "m_obListChild"); EvolutionRows(grid); continue; }
-			GameObject row = Hidden(Obj("Row", lo));
+			if (i != (int)UIPanelMain.eContentsType.Colleague) Null(ml, "m_teamEditor");
+			if (i == (int)UIPanelMain.eContentsType.Evolution) { Null(ml, "m_obListChild"); EvolutionRows(grid); continue; }
+			GameObject row = Hidden(Obj("Row", listObj));
 			Set(ml, "m_obListChild", row);
-			if (i == 0) QuestRow(row);
-			else if (i == 2) AbilityRow(row);
-			else if (i == 3) { ColleagueRow(row); Set(ml, "m_teamEditor", TeamEditor(lo)); }
+			if (i == (int)UIPanelMain.eContentsType.Quest) QuestRow(row);
+			else if (i == (int)UIPanelMain.eContentsType.Abillity) AbilityRow(row);
+			else if (i == (int)UIPanelMain.eContentsType.Colleague) { ColleagueRow(row); Set(ml, "m_teamEditor", TeamEditor(listObj)); }
 			else ShopRow(row);
 		}
 		Set(main, "m_btnTab", tab);
@@ -113,9 +113,9 @@ public static partial class AssetTable
 		Set(main, "m_strEnemyName", Label("m_strEnemyName", enemyHP));
 
 		// shown later by the scripts
-		GameObject ret = Hidden(Obj("m_btnReturnGame", go));
-		Set(main, "m_btnReturnGame", ret);
-		Set(main, "m_sprArbeit", Add<UISprite>(Obj("m_sprArbeit", ret)));
+		GameObject returnButton = Hidden(Obj("m_btnReturnGame", go));
+		Set(main, "m_btnReturnGame", returnButton);
+		Set(main, "m_sprArbeit", Add<UISprite>(Obj("m_sprArbeit", returnButton)));
 		Set(main, "m_btnNoticQuest", Hidden(Obj("m_btnNoticQuest", go)));
 		main.m_obAccessoryNotic = Hidden(Obj("m_obAccessoryNotic", go));
 		main.m_obTouchWall = Hidden(Obj("m_obTouchWall", go));

@@ -48,9 +48,9 @@ public static class Program
 	/// <summary> Runs one command line; false after quit </summary>
 	public static bool Run(string line)
 	{
-		string[] w = line.Trim().Split(new char[] { ' ' }, 2);
-		string arg = w.Length > 1 ? w[1].Trim() : "";
-		switch (w[0])
+		string[] words = line.Trim().Split(new char[] { ' ' }, 2);
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
 		{
 			case "": break;
 			case "wait":

@@ -28,7 +28,7 @@ static class Game
 			}
 		Output.Clear();
 		Program.Start(Prefs, fresh, Output.Add);
-		Host.Seed(1);
+		UnityEngine.Random.InitState(1);
 	}
 
 	// On .NET 10 a type initializer invoked through reflection does not run again: its body is called from a dynamic

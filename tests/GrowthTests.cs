@@ -152,7 +152,7 @@ public class GrowthTests
 		Game.Open("TabAbility");
 		Game.Tap("000/m_btnPromotion");
 		Assert.Equal("Seals to receive: 115", Game.Label("m_strGetSealNum"));
-		Host.Seed(3);
+		UnityEngine.Random.InitState(3);
 		Game.Tap("m_btnSuperEvolution");
 		Host.Wait(2f);
 		Assert.Equal(0, Define._stoneCount.Int);
@@ -240,7 +240,7 @@ public class GrowthTests
 		int given = 0;
 		for (int seed = 0; seed < 40; seed++)
 		{
-			Host.Seed(seed);
+			UnityEngine.Random.InitState(seed);
 			Define._talent.Int = 0;
 			create.Invoke(GameRuns.Instance.m_panelMain, null);
 			if (Define._talent.Int == 0) continue;

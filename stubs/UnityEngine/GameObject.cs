@@ -76,11 +76,11 @@ namespace UnityEngine
 			Collect(this, includeInactive, l);
 			return l.ToArray();
 		}
-		static void Collect<T>(GameObject go, bool inactive, List<T> l)
+		static void Collect<T>(GameObject go, bool includeInactive, List<T> l)
 		{
-			if (go.m_destroyed || (!inactive && !go.activeInHierarchy)) return;
+			if (go.m_destroyed || (!includeInactive && !go.activeInHierarchy)) return;
 			foreach (Component c in go.m_components) if (!c.m_destroyed && c is T) l.Add((T)(object)c);
-			foreach (Transform t in go.m_transform.m_children) Collect(t.m_gameObject, inactive, l);
+			foreach (Transform t in go.m_transform.m_children) Collect(t.m_gameObject, includeInactive, l);
 		}
 
 		public void SendMessage(string methodName) { Host.Send(this, methodName, null, false); }

@@ -135,7 +135,6 @@ namespace UnityEngine
 			if (!_keepNull.TryGetValue(c, out s)) _keepNull[c] = s = new HashSet<string>();
 			s.Add(field);
 		}
-		public static void Seed(int seed) { Random._rng = new System.Random(seed); }
 
 		// ---- registry ----
 		internal static void Register(GameObject go)
@@ -495,9 +494,7 @@ namespace UnityEngine
 				o = null;
 				if (Prefabs.TryGetValue(path, out pf))
 				{
-					GameObject t = null;
-					Build(() => { t = pf(); }, false);
-					o = t;
+					Build(() => { o = pf(); }, false);
 				}
 				else
 				{

@@ -98,6 +98,7 @@ namespace UnityEngine
 	public static class Random
 	{
 		internal static System.Random _rng = new System.Random(0);
+		public static void InitState(int seed) { _rng = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : _rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + _rng.Next(0, (1 << 24) + 1) / (float)(1 << 24) * (max - min); }
 	}

@@ -16,8 +16,8 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b)
 		{
 			if (ReferenceEquals(a, b)) return true;
-			bool an = IsNull(a), bn = IsNull(b);
-			if (an || bn) return an && bn;
+			bool aNull = IsNull(a), bNull = IsNull(b);
+			if (aNull || bNull) return aNull && bNull;
 			return false;
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }

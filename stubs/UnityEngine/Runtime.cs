@@ -127,7 +127,7 @@ namespace UnityEngine
 	{
 		readonly int m_readyFrame;
 		string m_text, m_error;
-		public WWW(string url) : this(url, (WWWForm)null) { }
+		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
