@@ -19,23 +19,18 @@ namespace UnityEngine
 		internal Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		public void Apply() { }
 	}
 	public partial class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
 	public partial class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 	public partial class Material : Object
 	{
 		readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; }
 		public Shader shader { get; set; }
-		public Color color { get; set; }
 		public Texture mainTexture { get; set; }
 		public void SetInt(string name, int value) { m_props[name] = value; }
 		public void SetFloat(string name, float value) { m_props[name] = value; }
@@ -43,15 +38,12 @@ namespace UnityEngine
 	}
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 	}
 	public partial class TextAsset : Object
 	{
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; internal set; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
 	}
 
 	public partial class AudioClip : Object
@@ -65,10 +57,8 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public float time { get { return m_time; } set { m_time = value; } }
 		public bool isPlaying { get { return m_playing && !m_paused; } }
 		public void Play() { m_playing = clip != null; m_paused = false; m_time = 0; }
 		public void PlayDelayed(float delay) { Play(); m_time = -delay; }
@@ -84,17 +74,11 @@ namespace UnityEngine
 			if (m_time >= clip.length) { if (loop) m_time -= clip.length; else Stop(); }
 		}
 	}
-	public partial class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
-	}
 
 	public partial class AnimationEvent
 	{
 		public float time { get; set; }
 		public string functionName { get; set; }
-		public string stringParameter { get; set; }
 	}
 	public partial class AnimationClip : Object
 	{
@@ -102,7 +86,6 @@ namespace UnityEngine
 		public float length { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
 		public void AddEvent(AnimationEvent evt) { m_events.Add(evt); m_events.Sort((a, b) => a.time.CompareTo(b.time)); }
-		public AnimationEvent[] events { get { return m_events.ToArray(); } }
 	}
 	public partial class AnimationState
 	{
@@ -112,9 +95,7 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
-		public float length { get { return clip.length; } }
 		public WrapMode wrapMode { get; set; }
-		public bool enabled { get { return m_playing; } set { m_playing = value; } }
 		public float normalizedTime { get { return clip.length > 0 ? time / clip.length : 1f; } set { time = value * clip.length; } }
 	}
 	public partial class Animation : Behaviour
@@ -143,8 +124,6 @@ namespace UnityEngine
 			if (s == null) AddClip(new AnimationClip { name = n }, n);
 			return Find(n);
 		}
-		public bool isPlaying { get { foreach (AnimationState s in m_states) if (s.m_playing) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = Find(name); return s != null && s.m_playing; }
 		public bool Play() { return Play(clip.name); }
 		public bool Play(string animation)
 		{
@@ -155,7 +134,6 @@ namespace UnityEngine
 			return true;
 		}
 		public void Stop() { foreach (AnimationState s in m_states) { s.m_playing = false; s.time = 0; } }
-		public void Stop(string name) { AnimationState s = Find(name); if (s != null) { s.m_playing = false; s.time = 0; } }
 		internal override void EngineEnable() { if (playAutomatically && (m_clip != null || m_states.Count > 0)) Play(); }
 		internal override void EngineDisable() { Stop(); }
 		internal override void EngineCopy(Component src)
@@ -197,10 +175,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_playing; } }
 		public bool isStopped { get { return !m_playing; } }
 		public void Play() { m_playing = true; m_time = 0; }
-		public void Play(bool withChildren) { Play(); }
 		public void Stop() { m_playing = false; }
-		public void Stop(bool withChildren) { Stop(); }
-		public void Clear() { }
 		internal override void EngineEnable() { if (playOnAwake) Play(); }
 		internal override void EngineDisable() { m_playing = false; }
 		internal override void EngineTick(float dt)
@@ -214,17 +189,9 @@ namespace UnityEngine
 	public partial class Camera : Behaviour
 	{
 		float m_size = -1f;
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get { return m_size < 0 ? Screen.height / 2f : m_size; } set { m_size = value; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; }
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		public static Camera main
 		{

@@ -16,18 +16,11 @@ namespace UnityEngine
 		public override string name { get { return m_gameObject != null ? m_gameObject.name : m_name; } set { if (m_gameObject != null) m_gameObject.name = value; } }
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject != null ? m_gameObject.m_transform : null; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
 
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 
 		// engine hooks for built-in components (Animation, ParticleSystem...)
 		internal virtual void EngineEnable() { }
@@ -58,20 +51,16 @@ namespace UnityEngine
 			if (e == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started"); return null; }
 			return Host.StartRoutine(this, e, methodName);
 		}
-		public void StopCoroutine(string methodName) { Host.StopRoutines(this, methodName, null); }
-		public void StopCoroutine(IEnumerator routine) { Host.StopRoutines(this, null, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
 		public void StopAllCoroutines() { Host.StopRoutines(this, null, null); }
 
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Host.CancelInvoke(this, null); }
 		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
-		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
 
 	}
 
-	public partial class Transform : Component, IEnumerable
+	public partial class Transform : Component
 	{
 		internal Transform m_parent;
 		internal readonly List<Transform> m_children = new List<Transform>();
@@ -81,10 +70,8 @@ namespace UnityEngine
 		public Transform parent { get { return m_parent; } set { SetParent(value); } }
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays) { Host.Reparent(this, p); }
-		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 		public Transform Find(string name)
 		{
 			Transform t = this;

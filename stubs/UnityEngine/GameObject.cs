@@ -12,27 +12,19 @@ namespace UnityEngine
 		internal bool m_inScene;
 		internal bool m_dontDestroy, m_held, m_dying;
 		internal long m_seq;
-		internal int m_depth;
 		string m_tag = "Untagged";
 		[ThreadStatic] internal static GameObject _adding;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			m_name = name;
 			Host.Register(this);
 			m_transform = (Transform)Host.AddComponent(this, typeof(Transform), true);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return m_tag; } set { m_tag = value; } }
-		public bool CompareTag(string t) { return m_tag == t; }
-		public int layer { get; set; }
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy
 		{
@@ -46,7 +38,6 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)Host.AddComponent(this, typeof(T), false); }
-		public Component AddComponent(Type type) { return Host.AddComponent(this, type, false); }
 
 		public Component GetComponent(Type type)
 		{
@@ -86,11 +77,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { Host.Send(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Host.Send(this, methodName, value, true); }
 
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in Host.Objects(true)) if (go.name == name || Host.PathOf(go) == name) return go;
-			return null;
-		}
 		public static GameObject FindWithTag(string tag)
 		{
 			foreach (GameObject go in Host.Objects(true)) if (go.m_tag == tag) return go;

@@ -555,7 +555,6 @@ namespace UnityEngine
 			made.Add(ng);
 			ng.m_activeSelf = src.m_activeSelf;
 			ng.tag = src.tag;
-			ng.layer = src.layer;
 			map[src] = ng;
 			map[src.m_transform] = ng.m_transform;
 			pairs.Add(new KeyValuePair<Component, Component>(src.m_transform, ng.m_transform));

@@ -27,9 +27,7 @@ namespace UnityEngine
 		internal Object CloneAsset() { return (Object)MemberwiseClone(); }
 
 		public static void Destroy(Object obj) { Host.QueueDestroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { Host.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Host.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -49,8 +47,6 @@ namespace UnityEngine
 			return (Object[])arr;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type) { List<Object> f = Host.FindAll(type); return f.Count > 0 ? f[0] : null; }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
 	public sealed class SerializeField : Attribute { }
