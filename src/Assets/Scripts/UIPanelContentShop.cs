@@ -446,7 +446,7 @@ public class UIPanelContentShop : MonoBehaviour
                 float increaseValue = GPlayer.Instance.GetLastCoinIncreaseAfterEnemyKill(false);
 
                 if(increaseValue > 0) {
-                    gold += (long)(Mathf.RoundToInt(gold * increaseValue));
+                    gold += Mathf.RoundToInt(gold * increaseValue);
                 }
 
                 GameDefine.Define._coin.Long += gold;
